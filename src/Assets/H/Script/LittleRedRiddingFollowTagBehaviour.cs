@@ -1,0 +1,95 @@
+using System;
+using Brivenex.AC.Common;
+using Brivenex.AC.Controller;
+using Brivenex.AC.Extension;
+using Brivenex.AC.Foundation;
+using Spine;
+using UnityEngine;
+
+/// <summary>
+/// 跟随目标
+/// </summary>
+public class LittleRedRiddingFollowTagBehaviour : MonoBehaviour
+{
+    public Transform followTag;
+
+    public Vector3 offest;
+
+    public float followMinDis = 1.5f; //跟随最小距离
+
+    public float followBaseSpeed = 1;
+
+    public float speedIncFactor = 0.5f;
+
+    SkeletonAnimation _skeleton;
+
+    public bool _enable=true;
+    void Awake()
+    {
+        if (followTag == null)
+        {
+            followTag = FindObjectOfType<PlayerController>().transform;
+        }
+    }
+
+    void Start()
+    {
+        if (followTag == null)
+        {
+            this.LogError("followTag should not be null!");
+            return;
+        }
+        _skeleton = GetComponentInChildren<SkeletonAnimation>();
+    }
+
+    void Update()
+    {
+        if (Math.Abs(transform.position.x) > 200 || Math.Abs(transform.position.y) > 200)
+        {
+            transform.position = Vector3.zero;
+        }
+
+        var deltaVec = followTag.transform.position - transform.position + offest;
+        if (deltaVec == Vector3.zero)
+        {
+            return;
+        }
+        var distance = deltaVec.sqrMagnitude;
+
+        if (distance > followMinDis*followMinDis)
+        {
+            var speed = (1 + distance - followMinDis * followMinDis) * speedIncFactor * followBaseSpeed * Timer.Instance.DeltaTime;
+            transform.position += deltaVec.normalized * speed;
+            
+            if (_enable)
+            {
+                var dir = (followTag.transform.position - transform.position);
+                TrackEntry tEntry;
+                if (Mathf.Abs(dir.x)>Mathf.Abs(dir.y))
+                {
+                    if (dir.x>0)
+                    {
+                        tEntry = _skeleton.state.SetAnimation(0, "Right_Idle", true);
+                    }
+                    else if(dir.x<0)
+                    {
+                        tEntry= _skeleton.state.SetAnimation(0, "Left_Idle", true);
+                    }
+                }
+                else
+                {
+                    if (dir.y>0)
+                    {
+                        tEntry= _skeleton.state.SetAnimation(0, "Up_Idle", true);
+                    }
+                    else if(dir.y<0)
+                    {
+                        tEntry= _skeleton.state.SetAnimation(0, "Down_Idle", true);
+                    }
+                }
+            }
+           
+        }
+
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Behaviour.Other
+{
+    public class MarkBehaviour : MonoBehaviour {
+
+    }
+}

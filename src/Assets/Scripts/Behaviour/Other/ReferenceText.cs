@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Assets.Scripts.Behaviour.Other
+{
+    public class ReferenceText : MonoBehaviour
+    {
+        public List<TextAsset> TextAssets = new List<TextAsset>();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Assets.Scripts.Behaviour.Other
+{
+    public class ShadowBehaviour : MonoBehaviour
+    {
+        
+    }
+}

@@ -1,0 +1,90 @@
+using Brivenex.AC.Data;
+using Brivenex.AC.Foundation.Attribute;
+using UnityEngine;
+
+namespace Brivenex.AC.Prop
+{
+    public class Tooth : GameProp
+    {
+        [SerializeField]
+        private ToothData _data;
+
+        public ToothData Data
+        {
+            get
+            {
+                return _data;
+            }
+            set
+            {
+                _data = value;
+                Initial(value);
+            }
+        }
+
+        /// <summary>
+        /// 得到道具数据类型
+        /// </summary>
+        /// <returns></returns>
+        public override GamePropBase GetData()
+        {
+            return Data;
+        }
+        public override void SetData(GamePropBase data)
+        {
+            _data = data as ToothData;
+        }
+
+        public override void Initial(GamePropBase data)
+        {
+            _data = data as ToothData;
+            base.Initial(data);
+        }
+        /// <summary>
+        /// 场景属性
+        /// </summary>
+        /// <returns></returns>
+        public override Common.PropertySet GetPropertySet()
+        {
+            base.GetPropertySet();
+            propertySet.addProperty(new DataProperty("DataProperty", this.Data));
+            return propertySet;
+        }
+
+        /// <summary>
+        /// 类型时候
+        /// </summary>
+        /// <returns></returns>
+        public override string GetFullName()
+        {
+            return "Brivenex.AC.Prop.Tooth";
+        }
+
+        public class DataProperty : Data.PropertyData
+        {
+            public DataProperty(string name, ToothData dirType)
+            {
+                Name = name;
+                Value = dirType;
+            }
+
+            public override void LoadData()
+            {
+                Tooth obj = rece as Tooth;
+                if (obj)
+                {
+                    if (!bSerialize)
+                    {
+                        obj.Data = Value as ToothData;
+                    }
+                    else
+                    {
+
+                        obj.Data = Helper.JsonHelper.DeserializeWithoutD<ToothData>(Value.ToString());
+                    }
+                }
+            }
+        }
+    }
+
+}

@@ -1,0 +1,88 @@
+using Brivenex.AC.Foundation.Attribute;
+using UnityEngine;
+
+namespace Brivenex.AC.Prop
+{
+    public class ZhongCao : GameProp
+    {
+        [SerializeField]
+        private ZhongCaoData _data;
+
+        public ZhongCaoData Data
+        {
+            get
+            {
+                return _data;
+            }
+            set
+            {
+                _data = value;
+                Initial(value);
+            }
+        }
+
+        /// <summary>
+        /// 得到道具数据类型
+        /// </summary>
+        /// <returns></returns>
+        public override GamePropBase GetData()
+        {
+            return Data;
+        }
+        public override void SetData(GamePropBase data)
+        {
+            _data = data as ZhongCaoData;
+        }
+
+        public override void Initial(GamePropBase data)
+        {
+            _data = data as ZhongCaoData;
+            base.Initial(data);
+        }
+        /// <summary>
+        /// 场景属性
+        /// </summary>
+        /// <returns></returns>
+        public override Common.PropertySet GetPropertySet()
+        {
+            base.GetPropertySet();
+            propertySet.addProperty(new DataProperty("DataProperty", this.Data));
+            return propertySet;
+        }
+
+        /// <summary>
+        /// 类型时候
+        /// </summary>
+        /// <returns></returns>
+        public override string GetFullName()
+        {
+            return "Brivenex.AC.Prop.ZhongCao";
+        }
+
+        public class DataProperty : Data.PropertyData
+        {
+            public DataProperty(string name, ZhongCaoData dirType)
+            {
+                Name = name;
+                Value = dirType;
+            }
+
+            public override void LoadData()
+            {
+                ZhongCao obj = rece as ZhongCao;
+                if (obj)
+                {
+                    if (!bSerialize)
+                    {
+                        obj.Data = Value as ZhongCaoData;
+                    }
+                    else
+                    {
+                        obj.Data = Helper.JsonHelper.DeserializeWithoutD<ZhongCaoData>(Value.ToString());
+                    }
+                }
+            }
+        }
+    }
+
+}

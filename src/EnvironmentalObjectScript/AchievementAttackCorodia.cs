@@ -1,0 +1,15 @@
+using UnityEngine;
+using Brivenex.AC.Common;
+
+public class AchievementAttackCorodia : AchievementBase
+{
+	public AchievementAttackCorodia(AchievementType id, string name, string desc, int icon): 
+		base(id, name, desc, icon )
+	{
+	}
+	
+	public override bool IsSuccess()
+	{
+		return true;
+	}
+}

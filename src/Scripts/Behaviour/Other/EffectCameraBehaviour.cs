@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Brivenex.AC.Behaviour.Other
+{
+    public class EffectCameraBehaviour : MonoBehaviour
+    {
+    }
+}
