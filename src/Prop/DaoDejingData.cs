@@ -84,7 +84,7 @@ namespace Brivenex.AC.Prop
                 {
                     if (TaoTeChing == null)
                     {
-                        player.StartCoroutine(BaseLoader.Instance.Load("TaoTeChing",OnLoaded));
+                        player.StartCoroutine(Foundation.BaseLoader.Instance.Load("TaoTeChing",OnLoaded));
                     }
                     else
                     {

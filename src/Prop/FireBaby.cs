@@ -85,7 +85,7 @@ namespace Brivenex.AC.Prop
                 PlayerController player = Object.FindObjectOfType<PlayerController>();
                 if (player != null)
                 {
-                    player.StartCoroutine(BaseLoader.Instance.Load("FireBaby", Vector3.zero));
+                    player.StartCoroutine(Foundation.BaseLoader.Instance.Load("FireBaby", Vector3.zero));
                 }
             }
 

@@ -122,7 +122,7 @@ namespace Brivenex.AC.Prop
         {
         }
 
-        protected virtual void LoadCompeleted(object sender, EventArgs arg)
+        protected virtual void LoadCompeleted(object sender, System.EventArgs arg)
         {
             GameObject result = sender as GameObject;
 

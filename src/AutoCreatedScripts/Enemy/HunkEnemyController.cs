@@ -5,7 +5,6 @@ namespace Brivenex.AC.Controller.Enemy
     using UnityEngine; 
     using Brivenex.AC; 
     using Brivenex.AC.Behaviour; 
-    using Brivenex.AC.Behaviour.Base; 
     using Brivenex.AC.Common; 
     using Brivenex.AC.Controller; 
     using Brivenex.AC.Controller.Animation; 

@@ -4,7 +4,6 @@ namespace Brivenex.AC.Controller.Enemy
     using Brivenex.AC; 
     using Brivenex.AC.AI; 
     using Brivenex.AC.Behaviour; 
-    using Brivenex.AC.Behaviour.Base; 
     using Brivenex.AC.Common; 
     using Brivenex.AC.Controller; 
     using Brivenex.AC.Controller.Animation; 

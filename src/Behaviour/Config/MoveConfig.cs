@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Brivenex.AC.Behaviour.Action;
 using Brivenex.AC.Common;
 using Brivenex.AC.Data;
 using Brivenex.AC.Extension;

@@ -381,7 +381,7 @@ namespace Brivenex.AC.Behaviour.Player
 			if (type == PropsMainEffectType.None) return;
 
 			string effect = type.ToString();
-			StartCoroutine(BaseLoader.Instance.Load(effect,transform.position));
+			StartCoroutine(Foundation.BaseLoader.Instance.Load(effect,transform.position));
 		}
 
 
@@ -519,11 +519,11 @@ namespace Brivenex.AC.Behaviour.Player
 						{
 							if (!oldData.ActivePropsEffectData.ActiveSpecialPrefabPath.Contains("ScreenEffect"))
 							{
-								StartCoroutine(BaseLoader.Instance.Load(oldData.ActivePropsEffectData.ActiveSpecialPrefabPath,transform.position));
+								StartCoroutine(Foundation.BaseLoader.Instance.Load(oldData.ActivePropsEffectData.ActiveSpecialPrefabPath,transform.position));
 							}
 							else
 							{
-								StartCoroutine(BaseLoader.Instance.Load(oldData.ActivePropsEffectData.ActiveSpecialPrefabPath, new Vector3(0f,0f,0f)));
+								StartCoroutine(Foundation.BaseLoader.Instance.Load(oldData.ActivePropsEffectData.ActiveSpecialPrefabPath, new Vector3(0f,0f,0f)));
 							}
 						}
 					    yield return _playerController.StartCoroutine(UtilHelper.WaitForSeconds(1));

@@ -13,6 +13,7 @@ namespace Brivenex.AC.Controller.Animation
         protected const string IdleAnimationName = "Idle";
         protected const string WalkAnimationName = "Walk";
         protected const string AttackAnimationName = "Attack";
+        protected const int DefaultTrackID = 0;
 
         private SkeletonAnimation _skeleton;
         private CharBasicController _charBasic;

@@ -26,7 +26,7 @@ namespace Brivenex.AC.Prop
 				var player = GameObject.FindObjectOfType<PlayerController>();
 				if(player != null)
 				{
-					player.StartCoroutine(BaseLoader.Instance.Load("HolyLightMagic", OnLoaded));
+					player.StartCoroutine(Foundation.BaseLoader.Instance.Load("HolyLightMagic", OnLoaded));
 				}
 
                 

@@ -23,7 +23,7 @@ namespace Brivenex.AC.Prop
                 var ply = GameObject.FindObjectOfType<PlayerController>();
 				if(ply != null)
 				{
-					ply.StartCoroutine(BaseLoader.Instance.Load("SwordFollow", ply.gameObject.transform.position));
+					ply.StartCoroutine(Foundation.BaseLoader.Instance.Load("SwordFollow", ply.gameObject.transform.position));
 				}
             }
 

@@ -368,7 +368,7 @@ namespace Brivenex.AC.Helper
 
         #region 近战攻击作用对象
 
-        public static void CloseCombatOperation(CloseHurtBehaviour closeHurt, BonusEffectData bonusEffectData,
+        public static void CloseCombatOperation(Behaviour.GameProps.CloseHurtBehaviour closeHurt, BonusEffectData bonusEffectData,
                                                 bool isReverse)
         {
             switch ((CloseCombatMask)(bonusEffectData.TargetProperty))
@@ -457,11 +457,11 @@ namespace Brivenex.AC.Helper
                             SpecificPropsHelper.CircleShot(ctrl, (Mathf.CeilToInt(bonusEffectData.Value)));
                             break;
                         case SpecialMask.Spirit:
-                            ctrl.StartCoroutine(BaseLoader.Instance.Load("Halfairy", Vector3.zero));
+                            ctrl.StartCoroutine(Foundation.BaseLoader.Instance.Load("Halfairy", Vector3.zero));
                             break;
                         case SpecialMask.CandiedHaws:
 
-                            ctrl.StartCoroutine(BaseLoader.Instance.Load("WalnutClip", Vector3.zero));
+                            ctrl.StartCoroutine(Foundation.BaseLoader.Instance.Load("WalnutClip", Vector3.zero));
                             break;
                         case SpecialMask.FlyingTree:
                             SpecificPropsHelper.PlayerFly(ctrl);
@@ -473,11 +473,11 @@ namespace Brivenex.AC.Helper
                                 {
                                     return;
                                 }
-                                ctrl.StartCoroutine(BaseLoader.Instance.Load("FriendlyBoomFly", ctrl.TransformService.Position));
+                                ctrl.StartCoroutine(Foundation.BaseLoader.Instance.Load("FriendlyBoomFly", ctrl.TransformService.Position));
                             };
                             break;
                         case SpecialMask.LeviathansEye:
-                            ctrl.StartCoroutine(BaseLoader.Instance.Load("LeviathansEye", Vector3.zero));
+                            ctrl.StartCoroutine(Foundation.BaseLoader.Instance.Load("LeviathansEye", Vector3.zero));
                             break;
                         case SpecialMask.Daimon:
                             GameObject[] enemys = GameObject.FindGameObjectsWithTag("Enemy");

@@ -9,7 +9,7 @@ namespace Brivenex.AC.Manager.Other
             SceneManager.Instance.OnSceneReseted += SceneManagerReset;
         }
 
-        private void SceneManagerReset(object sender, EventArgs e)
+        private void SceneManagerReset(object sender, System.EventArgs e)
         {
             Clear();
             SceneManager.Instance.OnSceneReseted -= SceneManagerReset;

@@ -241,7 +241,7 @@ namespace Brivenex.AC.Manager
                 SetCurrentLevel(level);
                 if (OnSceneGroupLoaded != null)
                 {
-                    this.OnSceneGroupLoaded(this, EventArgs.Empty);
+                    this.OnSceneGroupLoaded(this, System.EventArgs.Empty);
                 }
                 RaiseOnPreviewSceneLoad();
                 _currentSceneManager.LoadLevel(level);
@@ -263,7 +263,7 @@ namespace Brivenex.AC.Manager
                 _currentSceneManager = this.GetSmSceneManager(group);
                 if (OnSceneGroupLoaded != null)
                 {
-                    this.OnSceneGroupLoaded(this, EventArgs.Empty);
+                    this.OnSceneGroupLoaded(this, System.EventArgs.Empty);
                 }
                 RaiseOnPreviewSceneLoad();
                 _saveData.Clear();
@@ -352,7 +352,7 @@ namespace Brivenex.AC.Manager
 
             if (OnSceneReseted != null)
             {
-                OnSceneReseted(this, EventArgs.Empty);
+                OnSceneReseted(this, System.EventArgs.Empty);
             }
 
             OnSceneReseted = null;
@@ -401,7 +401,7 @@ namespace Brivenex.AC.Manager
 
             if (OnSceneReseted != null)
             {
-                OnSceneReseted(this, EventArgs.Empty);
+                OnSceneReseted(this, System.EventArgs.Empty);
             }
 
             OnSceneReseted = null;
@@ -438,7 +438,7 @@ namespace Brivenex.AC.Manager
         {
             if (OnPreviewSceneLoad != null)
             {
-                OnPreviewSceneLoad(this, EventArgs.Empty);
+                OnPreviewSceneLoad(this, System.EventArgs.Empty);
             }
         }
 
@@ -449,14 +449,14 @@ namespace Brivenex.AC.Manager
                 {
                     if (OnSceneLevelLoaded != null)
                     {
-                        OnSceneLevelLoaded(this, EventArgs.Empty);
+                        OnSceneLevelLoaded(this, System.EventArgs.Empty);
                     }
                     GamePropsManager.Instance.propLock.WritePropGeneratedJson();
 
                     var lvl = GetCurrentLevel();
                     if (IsSceneFirstLoaded(lvl) && OnSceneLevelFirstLoaded != null)
                     {
-                        OnSceneLevelFirstLoaded(this, EventArgs.Empty);
+                        OnSceneLevelFirstLoaded(this, System.EventArgs.Empty);
                     }
                 };
         }
@@ -469,7 +469,7 @@ namespace Brivenex.AC.Manager
                     var lvl = GetCurrentLevel();
                     if (IsSceneFirstLoaded(lvl) && OnSceneLevelFirstLoaded != null)
                     {
-                        OnSceneLevelFirstLoaded(this, EventArgs.Empty);
+                        OnSceneLevelFirstLoaded(this, System.EventArgs.Empty);
                     }
                 };
         }

@@ -1,4 +1,3 @@
-using Brivenex.AC.Component;
 using Brivenex.AC.EventArgs;
 using Brivenex.AC.PartialDamage;
 using Brivenex.AC.UI;

@@ -134,28 +134,28 @@ namespace Brivenex.AC.Manager
             }
             switch ((BasicBehaviourType)key)
             {
-                case BasicBehaviourType.BasicAttack:
-                    EffectHelper.DamageBonusOperation(temp as DamageBehaviour, bonus, isReserver);
+                case BasicBehaviourType.Damage:
+                    EffectHelper.DamageBonusOperation(temp as DamageBehaviour, bonus, isReserver, false);
                     break;
-                case BasicBehaviourType.FullAttack:
+                case BasicBehaviourType.IgnoreDefenseDamage:
                     EffectHelper.DamageBonusOperation(temp as DamageBehaviour, bonus, isReserver, true);
                     break;
-                case BasicBehaviourType.EquipPropsAttr:
+                case BasicBehaviourType.EquipProps:
                     EffectHelper.EquipPropsOperation(temp as PlayerEquipPropsBehaviour, bonus, isReserver);
                     break;
-                case BasicBehaviourType.KeyEquip:
+                case BasicBehaviourType.KeyProps:
                     EffectHelper.KeyEquipOperation(temp as PlayerKeyEquipBehaviour, bonus, isReserver);
                     break;
                 case BasicBehaviourType.DrainSoul:
                     EffectHelper.DrainSoulOperation(temp as Behaviour.DrainSoulBehaviour, bonus, isReserver);
                     break;
-                case BasicBehaviourType.CloseHurt:
+                case BasicBehaviourType.CloseCombat:
                     EffectHelper.CloseCombatOperation(temp as Behaviour.GameProps.CloseHurtBehaviour, bonus, isReserver);
                     break;
                 case BasicBehaviourType.RangeCombat:
                     EffectHelper.RangeCombatOperation(temp as ICharBasicController, bonus, isReserver);
                     break;
-                case BasicBehaviourType.CharacterMove:
+                case BasicBehaviourType.Move:
                     EffectHelper.MoveOperation(temp as ICharBasicController, bonus, isReserver);
                     break;
                 case BasicBehaviourType.Transform:
@@ -164,7 +164,7 @@ namespace Brivenex.AC.Manager
                 case BasicBehaviourType.Special:
                     EffectHelper.SpecialOperation(temp as ICharBasicController, bonus, isReserver);
                     break;
-                case BasicBehaviourType.ConditionBanISAdd:
+                case BasicBehaviourType.Status:
                     EffectHelper.ImmuneStatusOperation(temp as Brivenex.AC.Behaviour.StatusBehaviour, bonus, isReserver);
                     break;
                 default:

@@ -4,7 +4,6 @@ using Brivenex.AC.Data;
 using Brivenex.AC.Common;
 using Brivenex.AC.Controller;
 using Brivenex.AC.Manager;
-using Brivenex.AC.Debug;
 using Brivenex.AC.Effect;
 using Brivenex.AC.Helper;
 using Brivenex.AC.NewStatus;
@@ -35,7 +34,7 @@ namespace Brivenex.AC.Prop
 			return _data;
         }
         
-        public override void SetData(Brivenex.AC.Data.GameInitData.GamePropBase data)
+        public override void SetData(GamePropBase data)
         {
 			_data = data as AvalongData;
         }

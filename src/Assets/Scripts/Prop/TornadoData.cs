@@ -23,7 +23,7 @@ namespace Brivenex.AC.Prop
                 PlayerController _player = UnityEngine.Object.FindObjectOfType<PlayerController>();
                 if (_player != null)
                 {
-                    _player.StartCoroutine(BaseLoader.Instance.Load("PropTornado", OnLoaded));
+                    _player.StartCoroutine(Foundation.BaseLoader.Instance.Load("PropTornado", OnLoaded));
                 }
             }
 

@@ -32,7 +32,7 @@ namespace Brivenex.AC.Prop
             Service.RangeCombat.PlayerRangeCombatService _rangeattack = _player.ServiceLocator.GetInstance<Interface.IRangeCombatService>() as Service.RangeCombat.PlayerRangeCombatService;
             if (_rangeattack != null)
             {
-                _player.StartCoroutine(BaseLoader.Instance.Load("ZhuaTaoFollow", _player.transform.position));
+                _player.StartCoroutine(Foundation.BaseLoader.Instance.Load("ZhuaTaoFollow", _player.transform.position));
             }
 
             Manager.GameInfo.Instance.WerewolfCompeleted();

@@ -18,7 +18,7 @@ namespace Brivenex.AC.Prop
                 Controller.PlayerController _player = Object.FindObjectOfType<Controller.PlayerController>();
                 if (_player != null)
                 {
-                    _player.StartCoroutine(BaseLoader.Instance.Load("YuPipaFollow", default(Vector3)));
+                    _player.StartCoroutine(Foundation.BaseLoader.Instance.Load("YuPipaFollow", default(Vector3)));
 
                 }
 

@@ -1,4 +1,4 @@
-using ABrivenex.AC.Manager;
+using Brivenex.AC.Manager;
 using Brivenex.AC.Behaviour.Ai.Boss;
 using Brivenex.AC.Common;
 using Brivenex.AC.Controller.Boss;

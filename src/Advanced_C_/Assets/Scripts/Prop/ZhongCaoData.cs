@@ -35,27 +35,27 @@ namespace Brivenex.AC.Prop
         {
             base.serDo();
             // 执行后续操作
-            var player = FindObjectOfType<PlayerController>();
+            var player = UnityEngine.Object.FindObjectOfType<PlayerController>();
             if (player != null)
             {
                 for (var i = 0; i < player.XiaoQiangCurrentNum; i++)
                 {
                     Vector3 position = XiaoQiangRespawnMng.Instance.GetRespawnPos();
-                    player.StartCoroutine(BaseLoader.Instance.Load("FriendlyCockroach", position));
+                    player.StartCoroutine(Foundation.BaseLoader.Instance.Load("FriendlyCockroach", position));
                 }
             }
             this.Do();
         }
 
-        private void AddXiaoQiang(object sender, EventArgs e) //每次加载场景执行道具效果
+        private void AddXiaoQiang(object sender, System.EventArgs e) //每次加载场景执行道具效果
         {
-            PlayerController player = FindObjectOfType<PlayerController>();
+            PlayerController player = UnityEngine.Object.FindObjectOfType<PlayerController>();
             if (player == null)
             {
                 return;
             }
             FriendlyXiaoQiangAiCharController[] hussyXiaoQiangAiChar =
-                FindObjectsOfType<FriendlyXiaoQiangAiCharController>();
+                UnityEngine.Object.FindObjectsOfType<FriendlyXiaoQiangAiCharController>();
             int count = hussyXiaoQiangAiChar.Length;
             for (int i = 0; i < count; ++i)
             {
@@ -64,7 +64,7 @@ namespace Brivenex.AC.Prop
             if (count < MaxNum)
             {
                 Vector3 position = XiaoQiangRespawnMng.Instance.GetRespawnPos();
-                player.StartCoroutine(BaseLoader.Instance.Load("FriendlyCockroach", position));
+                player.StartCoroutine(Foundation.BaseLoader.Instance.Load("FriendlyCockroach", position));
                 player.XiaoQiangCurrentNum = count + 1;
             }
             else

@@ -47,7 +47,7 @@ namespace Brivenex.AC.Prop
             base.Initial(data);
         }
 
-        public override PropertySet GetPropertySet()
+        public override Common.PropertySet GetPropertySet()
         {
             base.GetPropertySet();
             propertySet.addProperty(new DataProperty("DataProperty", this.Data));

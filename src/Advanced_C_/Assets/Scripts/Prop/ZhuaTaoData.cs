@@ -26,7 +26,7 @@ namespace Brivenex.AC.Prop
                 {
                     return false;
                 }
-                var player = FindObjectOfType<PlayerController>();
+                var player = UnityEngine.Object.FindObjectOfType<PlayerController>();
                 if (player == null)
                 {
                     return false;
@@ -41,7 +41,7 @@ namespace Brivenex.AC.Prop
 
         public override void Undo()
         {
-            var player = FindObjectOfType<PlayerController>();
+            var player = UnityEngine.Object.FindObjectOfType<PlayerController>();
             if (player == null)
             {
                 return;

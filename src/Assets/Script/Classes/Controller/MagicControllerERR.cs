@@ -274,7 +274,7 @@ namespace Brivenex.AC.Controller.Magic
 				}
 			}
 
-			if (MoveType != MagicMoveType.Default) {
+			if (MoveType != MagicMoveType.None) {
 				transform.position = transform.position + new Vector3 (0, -Range, 0);
 			}
 		}

@@ -144,7 +144,7 @@ namespace Brivenex.AC.Behaviour.AI
             }
         }
 
-        private void OnArriveTarget(object sender, EventArgs e)
+        private void OnArriveTarget(object sender, System.EventArgs e)
         {
             _trackingTimeout = 0;
             RaycastHit hitInfo;

@@ -112,7 +112,7 @@ namespace Brivenex.AC
             if (SoulProbability >= r)
             {
                 r = Random.Range(0, 100);
-                GameFactory.CreateSoul(gameObject.transform.position + RandomDropPrefabPosition, SoulTypeProbability >= r ? SoulType.Red : SoulType.Yellow, 5);
+                GameFactory.CreateSoul(gameObject.transform.position + RandomDropPrefabPosition, SoulTypeProbability >= r ? SoulType.HP : SoulType.MP, 5);
             }
         }
 

@@ -30,7 +30,7 @@ namespace Brivenex.AC
             PlayerController ctrl = FindObjectOfType<PlayerController>();
             if (ctrl != null)
             {
-                ctrl.StartCoroutine(BaseLoader.Instance.Load("FriendlyPoisionFly", ctrl.transform.position));
+                ctrl.StartCoroutine(Foundation.BaseLoader.Instance.Load("FriendlyPoisionFly", ctrl.transform.position));
             }
         }
     }

@@ -42,7 +42,7 @@ namespace Brivenex.AC
             }
         }
 
-        private void _hallPortal_OnPortalEnableChanged(object sender, EventArgs e)
+        private void _hallPortal_OnPortalEnableChanged(object sender, System.EventArgs e)
         {
             _isEnabled = _hallPortal.IsEnabled;
             if (!_isEnabled)

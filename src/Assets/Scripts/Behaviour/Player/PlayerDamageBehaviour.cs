@@ -44,7 +44,7 @@ namespace Brivenex.AC
 
 		private void PlayerOnInjured(object sender, System.EventArgs e)
 		{
-			if( SceneManager.Instance.CurrentGroup != SceneGroup.home )
+			if( SceneManager.Instance.CurrentGroup != (int)SceneGroup.home )
 			{
 				GameInfo.Instance.bDamaged = true;
 			}

@@ -1,5 +1,4 @@
 using System;
-using Brivenex.AC.Attribute;
 using Brivenex.AC.Behaviour.GameProps;
 using Brivenex.AC.Common;
 using Brivenex.AC.Data;

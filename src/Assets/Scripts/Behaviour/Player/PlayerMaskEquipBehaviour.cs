@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Brivenex.AC.Attribute;
+using Brivenex.AC.Common;
 using Brivenex.AC.Controller;
 using Brivenex.AC.Data;
 using Brivenex.AC.Data.Effect;
@@ -124,7 +124,7 @@ namespace Brivenex.AC.Behaviour.Player
 				OnMaskPickuped(gameObject, System.EventArgs.Empty);
 
 			//载入道具面具图标
-			StartCoroutine(BaseLoader.Instance.Load(String.Format("{0}_GIF", CurrentMask.TextureId), LoadMaskSpriteAnimCompeleted));
+			StartCoroutine(Foundation.BaseLoader.Instance.Load(String.Format("{0}_GIF", CurrentMask.TextureId), LoadMaskSpriteAnimCompeleted));
 
 			//解锁成就相关
 			SteamStatsAndAchievements.Instance.UnlockAch(propsItem.Name);
@@ -150,7 +150,7 @@ namespace Brivenex.AC.Behaviour.Player
 
 			if (CurrentMask != null)
 			{
-				StartCoroutine(BaseLoader.Instance.Load(String.Format("{0}_GIF", CurrentMask.TextureId), LoadMaskSpriteAnimCompeleted));
+				StartCoroutine(Foundation.BaseLoader.Instance.Load(String.Format("{0}_GIF", CurrentMask.TextureId), LoadMaskSpriteAnimCompeleted));
 			}
 			else
 			{
@@ -181,7 +181,7 @@ namespace Brivenex.AC.Behaviour.Player
 			if (propsItem == null)
 				return;
 
-			if(propsItem.Type != GamePropType.PropMask)
+			if(propsItem.Type != (int)GamePropsType.Mask)
 				return;
 
 			GamePropsData data = propsItem as GamePropsData;
@@ -233,7 +233,7 @@ namespace Brivenex.AC.Behaviour.Player
 				OnMaskPickuped(gameObject, System.EventArgs.Empty);
 
 			//载入道具面具图标
-			StartCoroutine(BaseLoader.Instance.Load(String.Format("{0}_GIF", CurrentMask.TextureId), LoadMaskSpriteAnimCompeleted));
+			StartCoroutine(Foundation.BaseLoader.Instance.Load(String.Format("{0}_GIF", CurrentMask.TextureId), LoadMaskSpriteAnimCompeleted));
 
 			//解锁成就相关
 			SteamStatsAndAchievements.Instance.UnlockAch(propsItem.Name);
@@ -410,7 +410,7 @@ namespace Brivenex.AC.Behaviour.Player
 
 					//添加武器攻击特效
 					if (_maskEffect == null)
-						StartCoroutine(BaseLoader.Instance.Load("MaskEffect", OnLoaded));
+						StartCoroutine(Foundation.BaseLoader.Instance.Load("MaskEffect", OnLoaded));
 					else
 					{
 						_maskEffect.SetActive(false);

@@ -73,7 +73,7 @@ namespace Brivenex.AC.Behaviour.GameProps
             }
             if (Attack > 0f)
             {
-                DamageData.ApplyDamage(other.gameObject, null, Attack, new DamageTypeIgnoreDefense(), statuses: _statusDatas);
+                DamageData.ApplyDamage(other.gameObject, null, Attack, new DamageTypeIgnoreDefense(), statusDatas: _statusDatas);
             }
 
         }

@@ -89,9 +89,9 @@ namespace Brivenex.AC.Behaviour.GameProps
             if (Attack > 0f)
             {
                 if (IsIgnoreDefense)
-                    DamageData.ApplyDamage(other.gameObject, null, Attack, new DamageTypeIgnoreDefense(), statuses: _statusDatas);
+                    DamageData.ApplyDamage(other.gameObject, null, Attack, new DamageTypeIgnoreDefense(), statusDatas: _statusDatas);
                 else
-                    DamageData.ApplyDamage(other.gameObject, null, Attack, new DamageTypeHurt(), statuses: _statusDatas);
+                    DamageData.ApplyDamage(other.gameObject, null, Attack, new DamageTypeHurt(), statusDatas: _statusDatas);
             }
 
         }

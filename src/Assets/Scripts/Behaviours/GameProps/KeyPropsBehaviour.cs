@@ -26,7 +26,7 @@ namespace Brivenex.AC.Behaviour.GameProps
             set
             {
                 _keyType = value;
-                if(OnKeyTypeChanged != null)OnKeyTypeChanged(this,EventArgs.Empty);
+                if(OnKeyTypeChanged != null)OnKeyTypeChanged(this,System.EventArgs.Empty);
             }
         }
 

@@ -99,21 +99,21 @@ namespace Brivenex.AC.Behaviour.Enemy
         {
             if (OnShooted != null)
             {
-                OnShooted(gameObject, EventArgs.Empty);
+                OnShooted(gameObject, System.EventArgs.Empty);
             }
         }
         public void OnGenerateShootedEvent()
         {
             if (OnGenerateShooted != null)
             {
-                OnGenerateShooted(gameObject, EventArgs.Empty);
+                OnGenerateShooted(gameObject, System.EventArgs.Empty);
             }
         }
         public void OnShootCompleteedEvent()
         {
             if (OnShootCompleteed != null)
             {
-                OnShootCompleteed(gameObject, EventArgs.Empty);
+                OnShootCompleteed(gameObject, System.EventArgs.Empty);
             }
         }
     }

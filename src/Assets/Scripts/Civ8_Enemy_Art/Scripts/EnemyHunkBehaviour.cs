@@ -189,7 +189,7 @@ namespace Brivenex.AC.Behaviour.Enemy
                         break;
                 }
 
-                _charBasicController.SetDir((-_combatTargetFindingAi.TargetDir).Vector3ToDir());
+                _charBasicController.SetDir(ConverterHelper.Vector3ToDir(-_combatTargetFindingAi.TargetDir));
                 if (BrimstonePrefab && _curBrimstonePrefab == null)
                 {
                     _curBrimstonePrefab = Instantiate(BrimstonePrefab, transform.position, Quaternion.identity) as GameObject;
@@ -202,7 +202,7 @@ namespace Brivenex.AC.Behaviour.Enemy
                     _collider.enabled = false;
                 }
 
-                var euler = (_charBasicController.CurrentDir.DirToVector3()) * 90;
+                var euler = ConverterHelper.DirToVector3(_charBasicController.CurrentDir) * 90;
                 _curPartSystem.transform.rotation = Quaternion.Euler(new Vector3(-euler.y, euler.x, 0));
                 _curPartSystem.transform.localPosition = new Vector3(0f, 0f, 0f);
                 string sortName = _partUpSortName;
@@ -352,14 +352,14 @@ namespace Brivenex.AC.Behaviour.Enemy
         {
             if (OnTurnHeaded != null)
             {
-                OnTurnHeaded(gameObject, EventArgs.Empty);
+                OnTurnHeaded(gameObject, System.EventArgs.Empty);
             }
         }
         private void OnAttackedEvent()
         {
             if (OnAttacked != null)
             {
-                OnAttacked(gameObject, EventArgs.Empty);
+                OnAttacked(gameObject, System.EventArgs.Empty);
             }
         }
 
@@ -367,7 +367,7 @@ namespace Brivenex.AC.Behaviour.Enemy
         {
             if (OnGenerateBirmFireed != null)
             {
-                OnGenerateBirmFireed(gameObject, EventArgs.Empty);
+                OnGenerateBirmFireed(gameObject, System.EventArgs.Empty);
             }
         }
     }

@@ -80,7 +80,7 @@ namespace Brivenex.AC.Behaviour.Enemy
             };
         }
 
-        private void _enemyClosePlayerAreaBehaviour_OnStayPlayAreaed(object sender, EventArgs e)
+        private void _enemyClosePlayerAreaBehaviour_OnStayPlayAreaed(object sender, System.EventArgs e)
         {
             if (!_isRaiseAlarm)
             {
@@ -128,14 +128,14 @@ namespace Brivenex.AC.Behaviour.Enemy
         {
             if (OnRaiseAlarmed != null)
             {
-                OnRaiseAlarmed(gameObject, EventArgs.Empty);
+                OnRaiseAlarmed(gameObject, System.EventArgs.Empty);
             }
         }
         private void OnExplosionDestoryedEvent()
         {
             if (OnExplosionDestoryed != null)
             {
-                OnExplosionDestoryed(gameObject, EventArgs.Empty);
+                OnExplosionDestoryed(gameObject, System.EventArgs.Empty);
             }
         }
 

@@ -8,7 +8,7 @@ using Brivenex.AC.Interface;
 using Brivenex.AC.Helper;
 using Brivenex.AC.EventArgs;
 using Brivenex.AC.Foundation;
-using ABrivenex.AC.Manager;
+using Brivenex.AC.Manager;
 using Brivenex.AC.NewStatus;
 
 namespace Brivenex.AC.Controller.Bullet

@@ -129,7 +129,7 @@ namespace Brivenex.AC.Controller.Bullet
             }
             else
             {
-                realAim = charBasicController.CurrentDir;
+                realAim = _charBasicController.CurrentDir;
             }
 
             if (realAim != null)

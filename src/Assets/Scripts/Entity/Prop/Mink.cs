@@ -100,13 +100,13 @@ namespace Brivenex.AC.Prop
                     return false;
                 }
 
-                player.StartCoroutine(BaseLoader.Instance.Load("FriendlySpider", player.transform.position));
+                player.StartCoroutine(Foundation.BaseLoader.Instance.Load("FriendlySpider", player.transform.position));
                 SceneManager.Instance.OnSceneLevelLoaded += OnResetPosition;
             }
             return bDo;
         }
 
-        private void OnResetPosition(object sender, EventArgs arg)
+        private void OnResetPosition(object sender, System.EventArgs arg)
         {
             var aiChars = UnityEngine.Object.FindObjectsOfType<Controller.FriendlySpiderAiCharController>();
             for(int i=0, count = aiChars.Length; i< count; ++i)

@@ -111,7 +111,7 @@ namespace Brivenex.AC.Prop
             return true;
         }
 
-        private void SoulFulled(object sender, EventArgs e)
+        private void SoulFulled(object sender, System.EventArgs e)
         {
             //销毁特效
 

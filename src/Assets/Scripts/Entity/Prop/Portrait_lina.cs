@@ -136,7 +136,7 @@ namespace Brivenex.AC.Prop
             player.StartCoroutine(DestroyEffect());
         }
 
-        private void RestoreMP(object sender, EventArgs arg)
+        private void RestoreMP(object sender, System.EventArgs arg)
         {
             PlayerController player = UnityEngine.Object.FindObjectOfType<PlayerController>();
 
@@ -211,7 +211,7 @@ namespace Brivenex.AC.Prop
             }
         }
 
-        private void SoulFulled(object sender, EventArgs e)
+        private void SoulFulled(object sender, System.EventArgs e)
         {
             //销毁特效
 

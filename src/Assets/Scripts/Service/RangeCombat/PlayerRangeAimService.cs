@@ -38,7 +38,7 @@ namespace Brivenex.AC.Service.RangeCombat {
                 _rangeCombatService.AimDir = aimDir;
 
                 if (aimDir != Vector3.zero && OnAimInputed != null) {
-                    OnAimInputed(this, EventArgs.Empty);
+                    OnAimInputed(this, System.EventArgs.Empty);
                 }
                 yield return null;
             }

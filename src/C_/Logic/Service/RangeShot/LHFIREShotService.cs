@@ -71,7 +71,7 @@ namespace Brivenex.AC.Service.RangeShot
 
 						if (j == 0)
 						{
-							bullet.Shot(angle);
+							bullet.Shot(angle, false);
 						}
 						else if (j == 1)
 						{
@@ -79,11 +79,11 @@ namespace Brivenex.AC.Service.RangeShot
 						}
 						else if (j == 2)
 						{
-							bullet.Shot(angle + 90);
+							bullet.Shot(angle + 90, false);
 						}
 						else if (j == 3)
 						{
-							bullet.Shot(angle - 90);
+							bullet.Shot(angle - 90, false);
 						}
 					}
 				}
@@ -101,7 +101,7 @@ namespace Brivenex.AC.Service.RangeShot
 						if (j == 0)
 						{
 							// 反転処理
-							bullet.Shot(angle);
+							bullet.Shot(angle, false);
 						}
 						else
 						{
@@ -135,7 +135,7 @@ namespace Brivenex.AC.Service.RangeShot
 			if (Data.LHFIREPrefab == null) return null;
 			// 弾実体化
 			var isInstance = false;
-			var go = SingletonMonoBehaviour<BulletObjectPool>.Instance.GetGameObject(Data.LHFIREPrefab, TransformService.Position + position, rotation, out isInstance, forceInstantiate);
+			var go = SingletonMonoBehaviour<BulletObjectPool>.Instance.GetGameObject(Data.LHFIREPrefab, TransformService.Position + position, rotation, ref isInstance, forceInstantiate);
 
 			if (go == null) return null;
 

@@ -35,7 +35,7 @@ namespace Assets.Scripts.Controller.Animation.Boss
             _mammonController.OnCallUped += (s, t) =>
             {        
                 //播放播发
-                Spine.TrackEntry attackTrack = SetAnimation(CallUpAnimation);
+                Spine.TrackEntry attackTrack = SetAnimation(CallUpAnimation, false);
                 if (attackTrack != null)
                 {
                     attackTrack.Event += Track_Event;

@@ -39,7 +39,7 @@ namespace Brivenex.AC.Service.Move
                     _canMove = value;
                     if (OnCanMoveChanged != null)
                     {
-                        OnCanMoveChanged(this, EventArgs.Empty);
+                        OnCanMoveChanged(this, System.EventArgs.Empty);
                     }
                 }
             }
@@ -277,14 +277,14 @@ namespace Brivenex.AC.Service.Move
             {
                 if(OnBeginMoved != null)
                 {
-                    OnBeginMoved(this, EventArgs.Empty);
+                    OnBeginMoved(this, System.EventArgs.Empty);
                 }
             }
             if (_lastMoveDir != Vector3.zero && MoveDir == Vector3.zero)
             {
                 if(OnEndMoved != null)
                 {
-                    OnEndMoved(this, EventArgs.Empty);
+                    OnEndMoved(this, System.EventArgs.Empty);
                 }
             }
         }

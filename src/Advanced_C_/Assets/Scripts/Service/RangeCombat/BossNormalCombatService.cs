@@ -64,14 +64,14 @@ namespace Brivenex.AC.Service.RangeCombat
         {
             if (OnBossRangeComFireed != null)
             {
-                OnBossRangeComFireed(this, EventArgs.Empty);
+                OnBossRangeComFireed(this, System.EventArgs.Empty);
             }
         }
         public void OnBossAwakeRangeComFireedEvent()
         {
             if (OnBossAwakeRangeComFireed != null)
             {
-                OnBossAwakeRangeComFireed(this, EventArgs.Empty);
+                OnBossAwakeRangeComFireed(this, System.EventArgs.Empty);
             }
         }
     }

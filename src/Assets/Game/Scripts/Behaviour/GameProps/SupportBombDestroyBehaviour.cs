@@ -132,7 +132,7 @@ namespace Brivenex.AC.Behaviour.GameProps
         {
             if (OnSupportBombDestroyed != null)
             {
-                OnSupportBombDestroyed(gameObject, EventArgs.Empty);
+                OnSupportBombDestroyed(gameObject, System.EventArgs.Empty);
             }
         }
         public override PropertySet GetPropertySet()

@@ -168,7 +168,7 @@ namespace Brivenex.AC.Behaviour.Ai.Boss
         {
             if (OnAttackTargeted != null)
             {
-                OnAttackTargeted(gameObject, EventArgs.Empty);
+                OnAttackTargeted(gameObject, System.EventArgs.Empty);
             }
         }
 
@@ -176,7 +176,7 @@ namespace Brivenex.AC.Behaviour.Ai.Boss
         {
             if (OnFlashHideed != null)
             {
-                OnFlashHideed(gameObject, EventArgs.Empty);
+                OnFlashHideed(gameObject, System.EventArgs.Empty);
             }
         }
 
@@ -184,7 +184,7 @@ namespace Brivenex.AC.Behaviour.Ai.Boss
         {
             if (OnFlashShowed != null)
             {
-                OnFlashShowed(gameObject, EventArgs.Empty);
+                OnFlashShowed(gameObject, System.EventArgs.Empty);
             }
         }
 
@@ -192,7 +192,7 @@ namespace Brivenex.AC.Behaviour.Ai.Boss
         {
             if (OnReturnIdleted != null)
             {
-                OnReturnIdleted(gameObject, EventArgs.Empty);
+                OnReturnIdleted(gameObject, System.EventArgs.Empty);
             }
         }
 

@@ -105,7 +105,7 @@ namespace Brivenex.AC.Behaviour.Ai.Boss
         {
             if (OnTargetDroped != null)
             {
-                OnTargetDroped(gameObject, EventArgs.Empty);
+                OnTargetDroped(gameObject, System.EventArgs.Empty);
             }
         }
 
@@ -113,7 +113,7 @@ namespace Brivenex.AC.Behaviour.Ai.Boss
         {
             if (OnTargetRisinged != null)
             {
-                OnTargetRisinged(gameObject, EventArgs.Empty);
+                OnTargetRisinged(gameObject, System.EventArgs.Empty);
             }
         }
 
@@ -121,7 +121,7 @@ namespace Brivenex.AC.Behaviour.Ai.Boss
         {
             if (OnTargetAttacked != null)
             {
-                OnTargetAttacked(gameObject, EventArgs.Empty);
+                OnTargetAttacked(gameObject, System.EventArgs.Empty);
             }
         }
 
@@ -129,7 +129,7 @@ namespace Brivenex.AC.Behaviour.Ai.Boss
         {
             if (OnReturnIdleed != null)
             {
-                OnReturnIdleed(gameObject, EventArgs.Empty);
+                OnReturnIdleed(gameObject, System.EventArgs.Empty);
             }
         }
     }

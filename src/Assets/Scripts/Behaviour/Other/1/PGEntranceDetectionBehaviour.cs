@@ -47,7 +47,7 @@ namespace Brivenex.AC.Behaviour.Gate
         {
             if (OnEnterAreaeed != null)
             {
-                OnEnterAreaeed(gameObject, EventArgs.Empty); 
+                OnEnterAreaeed(gameObject, System.EventArgs.Empty); 
             }
         }
 
@@ -55,7 +55,7 @@ namespace Brivenex.AC.Behaviour.Gate
         {
             if (OnExitrAreaeed != null)
             {
-                OnExitrAreaeed(gameObject, EventArgs.Empty);
+                OnExitrAreaeed(gameObject, System.EventArgs.Empty);
             }
         }
     }

@@ -116,7 +116,7 @@ namespace Brivenex.AC.Behaviour.Gate
 
             if (OnTransfered != null)
             {
-                OnTransfered(gameObject, EventArgs.Empty);
+                OnTransfered(gameObject, System.EventArgs.Empty);
             }
 
             enabled = false;

@@ -39,7 +39,7 @@ namespace Brivenex.AC.Behaviour.Player
 
                 if (Input.GetButton("Map"))
                 {
-                    DamageData.ApplyDamage(this.gameObject, null, 1000);
+                    DamageData.ApplyDamage(this.gameObject, null, 1000, new DamageTypeBase());
 
                     _currentTick = Tick;
                 }

@@ -245,7 +245,7 @@ namespace Assets.Scripts.Controller.Animation.Boss
 
             if (_soundManager != null)
             {
-                _soundManager.PlaySound(_soundDeathName);
+                _soundManager.PlaySound(_soundDeathName, false);
             }
         }
 

@@ -36,7 +36,7 @@ namespace Assets.Scripts.Controller.Animation.Other
 			//设置针刺往上弹的动画
 			
 			_skeleton.state.SetAnimation(0, ThornUpAnimationName, false);
-		    _soundManager.PlaySound(NeddleSoundName);
+		    _soundManager.PlaySound(NeddleSoundName, false);
             
 			yield return StartCoroutine(UtilHelper.WaitForSeconds(1.5f));
 			//设置针刺往下收的动画

@@ -2,7 +2,6 @@ using UnityEngine;
 using Brivenex.AC.Helper;
 using Brivenex.AC.Behaviour.GameProps;
 using Brivenex.AC.Common;
-using Brivenex.AC.Exception;
 using Brivenex.AC.Manager.Other;
 
 namespace Brivenex.AC.Controller.Animation.Props

@@ -2,7 +2,6 @@ using MovementEffects;
 using Brivenex.AC.Behaviour.Player;
 using Brivenex.AC.Common;
 using Brivenex.AC.Controller.Animation;
-using Brivenex.AC.Exception;
 using Brivenex.AC.Helper;
 using Brivenex.AC.Interface;
 using Brivenex.AC.Intelligence.Animation;

@@ -79,7 +79,7 @@ namespace Brivenex.AC.Behaviour.Boss.Sea
         {
             if (OnCollectNotesFinished != null)
             {
-                OnCollectNotesFinished(gameObject, EventArgs.Empty);
+                OnCollectNotesFinished(gameObject, System.EventArgs.Empty);
             }
         }
     }

@@ -151,14 +151,14 @@ namespace Brivenex.AC.Behaviour.Boss.Sea
         {
             if (OnBreakUpJared != null)
             {
-                OnBreakUpJared(gameObject, EventArgs.Empty);
+                OnBreakUpJared(gameObject, System.EventArgs.Empty);
             }
         }
         private void OnMagicToBossedEvent()
         {
             if (OnMagicToBossed != null)
             {
-                OnMagicToBossed(gameObject, EventArgs.Empty);
+                OnMagicToBossed(gameObject, System.EventArgs.Empty);
             }
         }
     }

@@ -118,7 +118,7 @@ namespace Brivenex.AC.Behaviour.Boss.Sea
         {
             if (OnMoveToJared != null)
             {
-                OnMoveToJared(gameObject, EventArgs.Empty);
+                OnMoveToJared(gameObject, System.EventArgs.Empty);
             }
         }
     }

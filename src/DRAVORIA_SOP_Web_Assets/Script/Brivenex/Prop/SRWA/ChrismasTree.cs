@@ -101,7 +101,7 @@ namespace Brivenex.AC.Prop
 
                 if (player != null)
                 {
-                    player.StartCoroutine(BaseLoader.Instance.Load("ChrismasTreeFollow", player.transform.position));
+                    player.StartCoroutine(Foundation.BaseLoader.Instance.Load("ChrismasTreeFollow", player.transform.position));
                 }
             }
             return bol;

@@ -1,7 +1,6 @@
 using System.Collections;
 using Brivenex.AC.Controller;
 using Brivenex.AC.Service.RangeCombat;
-using Brivenex.AC.Service.System;
 using UnityEngine;
 
 namespace Brivenex.AC.Prop

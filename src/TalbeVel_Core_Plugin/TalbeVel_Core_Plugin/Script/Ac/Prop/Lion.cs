@@ -6,7 +6,6 @@ using Brivenex.AC.Helper;
 using Brivenex.AC.Foundation;
 using Brivenex.AC.Manager;
 using Brivenex.AC.Controller;
-using Brivenex.AC.Service.System;
 using Brivenex.AC.Service.Move;
 
 namespace Brivenex.AC.Prop

@@ -93,7 +93,7 @@ namespace Brivenex.AC.Service.RangeCombat
                     _canRun = value;
                     if (OnCanFireChanged != null)
                     {
-                        OnCanFireChanged(this, EventArgs.Empty);
+                        OnCanFireChanged(this, System.EventArgs.Empty);
                     }
                 }
             }
@@ -156,7 +156,7 @@ namespace Brivenex.AC.Service.RangeCombat
         {
             if (OnFireCompleted != null)
             {
-                OnFireCompleted(this, EventArgs.Empty);
+                OnFireCompleted(this, System.EventArgs.Empty);
             }
         }
 
@@ -164,7 +164,7 @@ namespace Brivenex.AC.Service.RangeCombat
         {
             if (OnPreviewFire != null)
             {
-                OnPreviewFire(this, EventArgs.Empty);
+                OnPreviewFire(this, System.EventArgs.Empty);
             }
         }
 
@@ -173,21 +173,21 @@ namespace Brivenex.AC.Service.RangeCombat
         {
             if (OnEnterCombated != null)
             {
-                OnEnterCombated(this, EventArgs.Empty);
+                OnEnterCombated(this, System.EventArgs.Empty);
             }
         }
         protected void RaiseOnExitCombated()
         {
             if (OnExitCombated != null)
             {
-                OnExitCombated(this, EventArgs.Empty);
+                OnExitCombated(this, System.EventArgs.Empty);
             }
         }
         public void RaiseOnReadyFired()
         {
             if (OnReadyFired != null)
             {
-                OnReadyFired(this, EventArgs.Empty);
+                OnReadyFired(this, System.EventArgs.Empty);
             }
         }
 

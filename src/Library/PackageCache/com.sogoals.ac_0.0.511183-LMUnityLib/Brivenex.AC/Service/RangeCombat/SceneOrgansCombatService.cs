@@ -91,7 +91,7 @@ namespace Brivenex.AC.Service.RangeCombat
         {
             if (OnEnemyRangeComFireed != null)
             {
-                OnEnemyRangeComFireed(this, EventArgs.Empty);
+                OnEnemyRangeComFireed(this, System.EventArgs.Empty);
             }
         }
     }

@@ -37,7 +37,7 @@ namespace Brivenex.AC.Behaviour.AI
 
                 if (isChanged && OnOrientationChanged != null)
                 {
-                    OnOrientationChanged(this,EventArgs.Empty);
+                    OnOrientationChanged(this,System.EventArgs.Empty);
                 }
             }
         }
@@ -124,7 +124,7 @@ namespace Brivenex.AC.Behaviour.AI
 
         #region private method
 
-        private void OnTargetPositionArrive(object sender, EventArgs e)
+        private void OnTargetPositionArrive(object sender, System.EventArgs e)
         {
             switch (OrientationType)
             {
@@ -142,7 +142,7 @@ namespace Brivenex.AC.Behaviour.AI
             PathFindingAi.OnTargetArrived += OnGoBackCompleted;
         }
 
-        private void OnGoBackCompleted(object sender, EventArgs e)
+        private void OnGoBackCompleted(object sender, System.EventArgs e)
         {
             IsBusy = false;
             PathFindingAi.OnTargetArrived -= OnGoBackCompleted;
@@ -150,7 +150,7 @@ namespace Brivenex.AC.Behaviour.AI
             FakeShadow.gameObject.SetActive(false);
             if (OnMoveCompleted != null)
             {
-                OnMoveCompleted(this, EventArgs.Empty);
+                OnMoveCompleted(this, System.EventArgs.Empty);
             }
         }
 

@@ -143,7 +143,7 @@ namespace Brivenex.AC.Prop
             {
                 yield return 24;
                 PlayerController player = GameObject.FindObjectOfType<PlayerController>(); 
-                PlayerRangeCombatService combat = player.ServiceLocator.GetInstance<IRangeCombatService>() as PlayerRangeCombatService;
+                PlayerRangeCombatService combat = player.ServiceLocator.GetInstance<Interface.IRangeCombatService>() as PlayerRangeCombatService;
                 if (bUndo)
                 {
                     combat.Data.BulletNum -= 7;

@@ -130,7 +130,7 @@ namespace Brivenex.AC.Prop
             base.PreDo();
             PlayerController player = GameObject.FindObjectOfType<PlayerController>();
             if (player == null) return;
-            player.StartCoroutine(BaseLoader.Instance.Load("BigSlowFollow", player.transform.position));
+            player.StartCoroutine(Foundation.BaseLoader.Instance.Load("BigSlowFollow", player.transform.position));
         }
 
         public override bool Do()

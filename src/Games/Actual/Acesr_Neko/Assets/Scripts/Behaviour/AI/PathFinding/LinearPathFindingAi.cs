@@ -48,7 +48,7 @@ namespace Brivenex.AC.Behaviour.AI.PathFinding
             {
                 _currentTargetPosition = Vector3.zero;
                 if (OnTargetArrived != null)
-                    OnTargetArrived(this, EventArgs.Empty);
+                    OnTargetArrived(this, System.EventArgs.Empty);
                 return Vector3.zero;
             }
             var dir = (_currentTargetPosition - _tr.position).normalized;

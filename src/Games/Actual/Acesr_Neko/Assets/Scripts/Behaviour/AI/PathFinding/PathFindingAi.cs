@@ -220,19 +220,19 @@ namespace Brivenex.AC.Behaviour.AI.PathFinding
         private void RaiseOnSearchPathCompleted()
         {
             if (OnSearchPathCompleted != null)
-                OnSearchPathCompleted(this, EventArgs.Empty);
+                OnSearchPathCompleted(this, System.EventArgs.Empty);
         }
 
         private void RaiseOnTargetArrived()
         {
             if (OnTargetArrived != null)
-                OnTargetArrived(this, EventArgs.Empty);
+                OnTargetArrived(this, System.EventArgs.Empty);
         }
 
         private void RaiseOnWayPointBlocked()
         {
             if (OnWayPointBlocked != null)
-                OnWayPointBlocked(this, EventArgs.Empty);
+                OnWayPointBlocked(this, System.EventArgs.Empty);
         }
 
         #endregion

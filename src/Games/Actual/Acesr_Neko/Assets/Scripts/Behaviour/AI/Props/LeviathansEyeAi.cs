@@ -57,7 +57,7 @@ namespace Brivenex.AC.Behaviour.AI.Props
 
         #region 事件响应
 
-        private void _pathFindingAi_OnTargetArrived(object sender, EventArgs e)
+        private void _pathFindingAi_OnTargetArrived(object sender, System.EventArgs e)
         {
             if (_isEnd)
             {

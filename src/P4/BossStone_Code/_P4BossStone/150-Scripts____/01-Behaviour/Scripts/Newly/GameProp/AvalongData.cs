@@ -33,7 +33,7 @@ namespace Brivenex.AC.Prop
                 PlayerController pc = GameObject.FindObjectOfType<PlayerController>();
                 if (pc == null) return false;
                 if (effect == null)
-                    pc.StartCoroutine(BaseLoader.Instance.Load("Add blood_1", OnLoaded));
+                    pc.StartCoroutine(Foundation.BaseLoader.Instance.Load("Add blood_1", OnLoaded));
                 else
                 {
                     (effect as GameObject).SetActive(false);

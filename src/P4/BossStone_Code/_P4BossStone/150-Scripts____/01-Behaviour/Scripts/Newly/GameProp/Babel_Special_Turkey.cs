@@ -112,7 +112,7 @@ namespace Brivenex.AC.Prop
                     _playerDamage.MaxHealth += addMaxHealth;
                 }
                 if (effect == null)
-                    player.StartCoroutine(BaseLoader.Instance.Load("Add blood", OnLoaded));
+                    player.StartCoroutine(Foundation.BaseLoader.Instance.Load("Add blood", OnLoaded));
                 else
                 {
                     (effect as GameObject).SetActive(false);

@@ -1,0 +1,10 @@
+namespace Brivenex.AC.Common
+{
+    /// <summary>
+    /// BasicBehaviourType.CloseCombat 的目标属性
+    /// </summary>
+    public enum CloseCombatMask
+    {
+        Attack
+    }
+}

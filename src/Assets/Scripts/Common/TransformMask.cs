@@ -1,0 +1,10 @@
+namespace Brivenex.AC.Common
+{
+    /// <summary>
+    /// BasicBehaviourType.Transform 的目标属性
+    /// </summary>
+    public enum TransformMask
+    {
+        Size
+    }
+}

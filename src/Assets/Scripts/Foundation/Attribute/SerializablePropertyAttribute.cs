@@ -1,0 +1,6 @@
+namespace Brivenex.AC.Foundation.Attribute
+{
+    public class SerializablePropertyAttribute : System.Attribute
+    {
+    }
+}

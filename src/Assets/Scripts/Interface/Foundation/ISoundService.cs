@@ -1,0 +1,9 @@
+namespace Brivenex.AC.Interface.Foundation
+{
+    /// <summary>
+    /// 角色音效服务接口
+    /// </summary>
+    public interface ISoundService
+    {
+    }
+}
