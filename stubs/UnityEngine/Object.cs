@@ -91,7 +91,10 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfType(Type type)
         {
-            return EngineHost.FindObjects(type, false).ToArray();
+            var found = EngineHost.FindObjects(type, false);
+            var result = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(result);
+            return result;
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
