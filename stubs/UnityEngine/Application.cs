@@ -16,6 +16,7 @@ namespace UnityEngine
             EngineHost.LoadLevel();
             loadedLevelName = name;
             isLoadingLevel = false;
+            Debug.Log("Loaded level " + name);
         }
     }
 }
