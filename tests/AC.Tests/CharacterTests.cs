@@ -1,6 +1,7 @@
 using Brivenex.AC.Behaviour.Config;
 using Brivenex.AC.Common;
 using Brivenex.AC.Controller;
+using Brivenex.AC.Controller.Enemy;
 using Brivenex.AC.Interface;
 using Brivenex.AC.Model;
 using Brivenex.AC.Service.Move;
@@ -29,6 +30,26 @@ namespace Brivenex.AC.Tests
             Assert.IsType<NormalMoveService>(ctrl.ServiceLocator.GetInstance<IMoveService>());
             Assert.IsType<PlayerMoveExcuteService>(ctrl.ServiceLocator.GetInstance<IMoveExcuteService>());
             Assert.Same(range.Data, ctrl.ServiceLocator.GetInstance<RangeCombatModel>());
+        }
+
+        [Fact]
+        public void AnEnemyIsServedByItsFirstRangeConfigAndTheAiMove()
+        {
+            Host.Reset();
+            var go = new GameObject("Enemy");
+            go.AddComponent<Rigidbody>();
+            go.AddComponent<MoveConfig>().Data = new MoveModel();
+            var first = go.AddComponent<RangeConfig>();
+            first.Type = RangeCombatType.EnemyNormal;
+            first.Data = new RangeCombatModel();
+            var second = go.AddComponent<RangeConfig>();
+            second.Type = RangeCombatType.BossNormal;
+            second.Data = new RangeCombatModel();
+            var ctrl = go.AddComponent<EnemyController>();
+
+            Assert.IsType<EnemyNormalCombatService>(ctrl.ServiceLocator.GetInstance<IRangeCombatService>());
+            Assert.Same(first.Data, ctrl.ServiceLocator.GetInstance<RangeCombatModel>());
+            Assert.IsType<AiMoveExcuteService>(ctrl.ServiceLocator.GetInstance<IMoveExcuteService>());
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Brivenex.AC.Behaviour;
+using Brivenex.AC.Behaviour.Player;
 using Brivenex.AC.Manager;
 using UnityEngine;
 using Xunit;
@@ -90,6 +91,28 @@ namespace Brivenex.AC.Tests
             Assert.Equal(0, SceneManager.Instance.CurrentGroup);
             Assert.Equal(level, Application.loadedLevelName);
             Assert.NotEqual("0_First", level);
+        }
+
+        [Fact]
+        public void ContinueGivesThePlayerBackItsSavedState()
+        {
+            var data = NewRun();
+            EngineHost.Run(0.1f);
+            Spawn("Prefabs/MainCamera");
+            Spawn("Prefabs/Player").GetComponent<PlayerEquipPropsBehaviour>().Money = 7;
+            EngineHost.Run(0.1f);
+            Spawn("Prefabs/SceneInitial");
+            EngineHost.Run(0.5f);
+
+            EngineHost.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"), data);
+            SceneManager.Instance.InitialFromAutoSerialize();
+            EngineHost.Run(0.1f);
+            Spawn("Prefabs/MainCamera");
+            var player = Spawn("Prefabs/Player");
+            Spawn("Prefabs/SceneInitial");
+            EngineHost.Run(0.5f);
+
+            Assert.Equal(7, player.GetComponent<PlayerEquipPropsBehaviour>().Money);
         }
 
         [Fact]
