@@ -35,7 +35,7 @@ namespace Brivenex.AC.Helper
         }
 
         /// <summary>
-        /// 从from指向to的Z轴角度（0度朝上）
+        /// 从from指向to的Z轴角度（子弹沿-up飞行，0度朝下）
         /// </summary>
         public static float GetZangleFromTransformPosition(ITransformService from, ITransformService to)
         {
@@ -45,7 +45,7 @@ namespace Brivenex.AC.Helper
             }
             var xDistance = to.Position.x - from.Position.x;
             var yDistance = to.Position.y - from.Position.y;
-            var angle = Mathf.Atan2(yDistance, xDistance) * Mathf.Rad2Deg - 90f;
+            var angle = Mathf.Atan2(yDistance, xDistance) * Mathf.Rad2Deg + 90f;
             return ConvertBulletAngleToZeroTo360Angle(angle);
         }
 
