@@ -42,6 +42,11 @@ public static class Program
                 SceneManager.Instance.LoadFirstLevel();
                 break;
             case "continue":
+                if (!File.Exists(Path.Combine(Application.dataPath, "AutoSerialize.json")))
+                {
+                    Console.WriteLine("continue: no saved run");
+                    break;
+                }
                 SceneManager.Instance.InitialFromAutoSerialize();
                 break;
             case "spawn":

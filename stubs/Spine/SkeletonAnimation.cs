@@ -1,5 +1,6 @@
 // Stand-in for spine-unity's SkeletonAnimation (global namespace, as in spine-unity 2.x): plays the skeleton's
 // animations through time (Update advances the state by Time.deltaTime * timeScale) and draws nothing.
+// AnimationName starts track 0 and then shows the animation it plays, as spine-unity's AnimationName getter does.
 // skeletonDataAsset names the skeleton whose timings are read from Resources/Spine/<name>.json.
 using Spine;
 using UnityEngine;
@@ -50,5 +51,10 @@ public class SkeletonAnimation : MonoBehaviour
     private void Update()
     {
         state.Update(Time.deltaTime * timeScale);
+        var current = _state.GetCurrent(0);
+        if (current != null)
+        {
+            AnimationName = current.Animation.Name;
+        }
     }
 }

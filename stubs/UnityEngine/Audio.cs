@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio (AudioBehaviour, AudioSource, AudioClip): a source holds its settings and plays nothing.
+// Stand-in for Unity's audio (AudioBehaviour, AudioSource, AudioClip): a source holds its settings; Play is a log line naming the clip.
 namespace UnityEngine
 {
     public class AudioBehaviour : Behaviour
@@ -14,6 +14,7 @@ namespace UnityEngine
 
         public void Play()
         {
+            Debug.Log(string.Format("AudioSource: play {0} on {1}", clip == null ? "nothing" : clip.name, name));
         }
     }
 

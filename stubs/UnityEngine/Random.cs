@@ -15,9 +15,10 @@ namespace UnityEngine
             return min + (max - min) * value;
         }
 
+        // As Unity: with min above max, a value in (max, min].
         public static int Range(int min, int max)
         {
-            return max <= min ? min : Generator.Next(min, max);
+            return max < min ? min - Generator.Next(min - max) : max == min ? min : Generator.Next(min, max);
         }
     }
 }

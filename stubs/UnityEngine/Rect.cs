@@ -15,5 +15,10 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
+
+        public override string ToString()
+        {
+            return string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:0.###}, y:{1:0.###}, width:{2:0.###}, height:{3:0.###})", x, y, width, height);
+        }
     }
 }

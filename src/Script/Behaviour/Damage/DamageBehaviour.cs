@@ -236,6 +236,8 @@ namespace Brivenex.AC
                 OnDamaged(this, new DamageEventArgs(damageData));
             if (!CanDamage)
                 return;
+            if (_godModeService != null && _godModeService.CanRun && _godModeService.IsGodMode)
+                return;
             if (IsDistinguishLHFireDamageType && damageData._DamageTypeBase.Type != DamageType.LHFire &&
                 damageData._DamageTypeBase.Type != DamageType.Hurt &&
                 damageData._DamageTypeBase.Type != DamageType.Explode &&

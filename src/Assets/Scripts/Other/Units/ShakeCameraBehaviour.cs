@@ -27,6 +27,7 @@ namespace Brivenex.AC.Other.Units
             while (enabled)
             {
                 yield return new WaitForSeconds(5);
+                ShakeTime = 1;
                 ShakeCamera();
             }
         }

@@ -64,6 +64,7 @@ namespace Brivenex.AC.Behaviour.GameProps
         protected virtual void OnTriggerStay(Collider other)
         {
             if (!CanCloseDamage) return;
+            if (Time.time - _lastDamageTime < TickTime) return;
             if (CompareTag("Player"))
             {
                 if (!other.tag.Equals("Enemy") && !other.tag.Equals("Boss")) return;

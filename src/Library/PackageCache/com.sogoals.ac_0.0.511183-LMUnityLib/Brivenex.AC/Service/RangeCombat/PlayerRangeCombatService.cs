@@ -26,7 +26,7 @@ namespace Brivenex.AC.Service.RangeCombat
             : base(charBasic, rangeCombat)
         {
             //生成其他武器
-            weaponList.Add(charBasic.ServiceLocator.GetInstanceWithoutRegister(ShotBasicService.ShotTypeMap[rangeCombat.ShotType]) as IRangeShotService);
+            weaponList.Add(RangeShotService);
             weaponList.Add(charBasic.ServiceLocator.GetInstanceWithoutRegister(ShotBasicService.ShotTypeMap[RangeShotType.LH_FIRE]) as IRangeShotService);
             weaponList.Add(charBasic.ServiceLocator.GetInstanceWithoutRegister(ShotBasicService.ShotTypeMap[RangeShotType.PlayerRandomSprial]) as IRangeShotService);
             _oldShot = weaponList[0];

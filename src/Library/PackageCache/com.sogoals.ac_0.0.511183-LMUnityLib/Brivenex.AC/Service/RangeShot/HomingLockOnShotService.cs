@@ -20,6 +20,7 @@ namespace Brivenex.AC.Service.RangeShot
             : base(charBasic, transformService, data)
         {
             _combatTargetFindingAi = combatTargetFindingAi;
+            ExtraData = new HomingShotExtraModel();
         }
 
         public override void Shot(Vector3 bulletPos, float baseAngle = 0)
