@@ -281,7 +281,7 @@ namespace Brivenex.AC.Tests
             Assert.False(move.Data.InvertMove || range.Data.InvertAim);
             Assert.True(move.CanRun && range.CanRun && damage.CanDamage);
             Assert.Equal(attack, range.Data.Attack, 3);
-            Assert.Equal(4f, damage.CurrentHealth);
+            Assert.Equal(6f, damage.CurrentHealth);
         }
 
         [Fact]
@@ -304,6 +304,10 @@ namespace Brivenex.AC.Tests
             NewRunWithPlayer(out var player);
             var manager = player.GetComponent<StatusManager>();
             var status = player.GetComponent<StatusBehaviour>();
+            foreach (var c in player.GetComponentsInChildren<Collider>())
+            {
+                c.enabled = false;
+            }
             for (var i = 0; i < 200; i++)
             {
                 manager.AddStatus(new CupidStatus(0));

@@ -44,7 +44,7 @@ namespace Brivenex.AC.Behaviour.GameProps
                 LoggerEx.LogError(this, "GamePropsData can't be null");
                 return;
             }
-            if (!_isInit)
+            if (_isInit)
             {
                 LoggerEx.LogErrorFormat(this, "This GamePropsData is initialize {0}", data);
                 return;
