@@ -9,6 +9,8 @@ namespace UnityEngine
         internal readonly List<Component> Components = new List<Component>();
         internal bool Live;
         internal bool KeptOnLoad;
+        // Set while it is being destroyed: as Unity, it is inactive when its OnDestroy messages run.
+        internal bool Dying;
 
         private readonly Transform _transform;
         private bool _activeSelf = true;
@@ -65,7 +67,7 @@ namespace UnityEngine
             get
             {
                 var parent = _transform.parent;
-                return _activeSelf && (parent == null || parent.gameObject.activeInHierarchy);
+                return _activeSelf && !Dying && (parent == null || parent.gameObject.activeInHierarchy);
             }
         }
 

@@ -132,7 +132,7 @@ namespace UnityEngine
         public override bool Equals(object other)
         {
             var o = other as Object;
-            if (o == null && other != null)
+            if ((object)o == null && other != null)
             {
                 return false;
             }

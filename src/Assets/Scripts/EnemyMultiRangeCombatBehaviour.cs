@@ -34,6 +34,7 @@ namespace Brivenex.AC {
                     _iRangeCombatService.CanRun = false;
                 };
             }
+            StartCoroutine(GetRandomRangeCombat());
         }
 
 

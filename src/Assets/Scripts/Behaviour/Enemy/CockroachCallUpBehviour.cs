@@ -61,7 +61,7 @@ namespace Assets.Scripts.Behaviour.Enemy
 				this.LogWarning( "CallupTarget didn't have ICharBasicCtrl" );
 				yield break;				
 			}
-			if( _callUpChar.Count <= MaxLimit )
+			if( _callUpChar.Count < MaxLimit )
 			{
 				var instance = Instantiate( CallUpTarget, transform.position + Offset, Quaternion.identity ) as GameObject;
 				var charBasicController = instance.GetInterface( );

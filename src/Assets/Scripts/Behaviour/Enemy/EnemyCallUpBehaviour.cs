@@ -75,7 +75,7 @@ namespace Brivenex.AC
 
             while (true)
             {
-                if (_callUpChar.Count <= MaxLimit)
+                if (_callUpChar.Count < MaxLimit)
                 {
                     yield return StartCoroutine(UtilHelper.WaitForSeconds(DelayTime));
 

@@ -91,7 +91,7 @@ namespace Brivenex.AC.Behaviour.AI.Enemy
                         new PathNNConstraint { graphMask = _newGraphMask });
 
                     RaycastHit hit;
-                    if (Physics.Raycast(targetPosition, (Tr.position - _combatTargetFindingAi.TargetPosition).normalized, out hit, 100, 2228225))
+                    if (Physics.Raycast(targetPosition, (_combatTargetFindingAi.TargetPosition - targetPosition).normalized, out hit, 100, 2228225))
                     {
                         if (hit.distance > 3 && hit.transform.CompareTag("Player"))
                         {
