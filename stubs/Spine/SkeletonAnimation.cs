@@ -2,9 +2,11 @@
 // animations through time (Update advances the state by Time.deltaTime * timeScale) and draws nothing.
 // AnimationName starts track 0 and then shows the animation it plays, as spine-unity's AnimationName getter does.
 // skeletonDataAsset names the skeleton whose timings are read from Resources/Spine/<name>.json.
+// As spine-unity's SkeletonRenderer, it comes with the MeshRenderer that would draw it.
 using Spine;
 using UnityEngine;
 
+[RequireComponent(typeof(MeshRenderer))]
 public class SkeletonAnimation : MonoBehaviour
 {
     public string skeletonDataAsset;

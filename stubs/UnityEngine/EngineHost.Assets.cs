@@ -15,6 +15,7 @@ namespace UnityEngine
         private static readonly string[] TextExtensions = { ".json", ".txt", ".xml", ".bytes" };
         private static readonly Dictionary<string, Object> _resources = new Dictionary<string, Object>();
         private static readonly Dictionary<string, Type> _types = new Dictionary<string, Type>();
+        private static GameObject _prefabRoot;
 
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
         {
@@ -245,12 +246,15 @@ namespace UnityEngine
         }
 
         // key: the Resources cache key of a prefab's root, set first so that the prefab may refer to itself.
+        // A reference "./Child/Name" is to a child of the prefab's root; children are read before their parent's components.
         private static GameObject ReadPrefab(JObject data, string path, string key)
         {
             var go = new GameObject((string)data["name"] ?? Path.GetFileName(path));
+            var outerRoot = _prefabRoot;
             if (key != null)
             {
                 _resources[key] = go;
+                _prefabRoot = go;
             }
             var serializer = JsonSerializer.Create(new JsonSerializerSettings { Converters = { new ValueConverter() } });
             if (data["tag"] != null)
@@ -277,6 +281,10 @@ namespace UnityEngine
             {
                 go.transform.localScale = data["scale"].ToObject<Vector3>(serializer);
             }
+            foreach (JObject child in (JArray)data["children"] ?? new JArray())
+            {
+                ReadPrefab(child, path, null).transform.SetParent(go.transform, false);
+            }
             var claimed = new List<Component>();
             foreach (JObject entry in (JArray)data["components"] ?? new JArray())
             {
@@ -296,10 +304,7 @@ namespace UnityEngine
                     }
                 }
             }
-            foreach (JObject child in (JArray)data["children"] ?? new JArray())
-            {
-                ReadPrefab(child, path, null).transform.SetParent(go.transform, false);
-            }
+            _prefabRoot = outerRoot;
             return go;
         }
 
@@ -358,7 +363,17 @@ namespace UnityEngine
                 var token = JToken.Load(reader);
                 if (typeof(Object).IsAssignableFrom(objectType))
                 {
-                    return token.Type == JTokenType.Null ? null : LoadResource((string)token, objectType);
+                    if (token.Type == JTokenType.Null)
+                    {
+                        return null;
+                    }
+                    var name = (string)token;
+                    if (name.StartsWith("./", StringComparison.Ordinal))
+                    {
+                        var child = _prefabRoot.transform.Find(name.Substring(2));
+                        return objectType == typeof(GameObject) || objectType == typeof(Object) ? (Object)child.gameObject : child.GetComponent(objectType);
+                    }
+                    return LoadResource(name, objectType);
                 }
                 var n = new float[] { 0f, 0f, 0f, 1f };
                 var array = token as JArray;

@@ -436,6 +436,8 @@ namespace Brivenex.AC.Manager
 
         private void RaiseOnPreviewSceneLoad()
         {
+            XiaoQiangRespawnMng.Instance.Clear();
+            SpiderRespawnMng.Instance.Clear();
             if (OnPreviewSceneLoad != null)
             {
                 OnPreviewSceneLoad(this, System.EventArgs.Empty);

@@ -94,6 +94,8 @@ namespace Brivenex.AC.Prop
 
         private UnityEngine.Object effect;
         private bool bLoop = true;
+        [NonSerialized]
+        private IEnumerator _restoreMP;
 
         public MitochondriaData()
         {
@@ -101,7 +103,7 @@ namespace Brivenex.AC.Prop
 
         public override bool Do()
         {
-            BrivenexCoroutine.StartIE(RestoreMP());
+            BrivenexCoroutine.StartIE(_restoreMP = RestoreMP());
             DrainSoulBehaviour behaviour = UnityEngine.Object.FindObjectOfType<DrainSoulBehaviour>();
             if (behaviour != null)
             {
@@ -124,7 +126,7 @@ namespace Brivenex.AC.Prop
         public override void Undo()
         {
             base.Undo();
-            BrivenexCoroutine.StopIE(RestoreMP());
+            BrivenexCoroutine.StopIE(_restoreMP);
 
             //销毁特效
 

@@ -17,7 +17,6 @@ namespace Brivenex.AC.Behaviour.Servant
 			_servantCtrl = GetComponent<ServantController>();
 			_rangeCombatService = _servantCtrl.ServiceLocator.GetInstance<IRangeCombatService>();
 			_rangeCombatService.CanRun = true;
-			StartCoroutine(_rangeCombatService.ExecuteCoroutine());
 		}
 
 		private void Update()
