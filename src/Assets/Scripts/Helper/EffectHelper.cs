@@ -164,6 +164,11 @@ namespace Brivenex.AC.Helper
         public static void ImmuneStatusOperation(StatusBehaviour statusBehaviour, BonusEffectData bonusEffectData,
                                                  bool isReverse)
         {
+            if (isReverse)
+            {
+                statusBehaviour.ImmuneStatus.Remove((StatusType)bonusEffectData.TargetProperty);
+                return;
+            }
             switch ((BonusStatusMask)bonusEffectData.TargetProperty)
             {
                 case BonusStatusMask.ShiHua:

@@ -94,7 +94,8 @@ namespace Brivenex.AC.Manager
                 "Shihua",
                 "Kylin",
                 "BlackArmor",
-                "Fish"
+                "Fish",
+                "Mask_of_Nougaku"
             };
             foreach (var propName in props)
             {

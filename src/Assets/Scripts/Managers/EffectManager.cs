@@ -184,6 +184,7 @@ namespace Brivenex.AC.Manager
                 if (_probabilityUsedData.Contains(bonus))
                 {
                     ExcuteBonus(bonus, true);
+                    _probabilityUsedData.Remove(bonus);
                 }
                 _probalityBonusEffectDatas.Remove(bonus);
             }
