@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using Brivenex.AC.Manager;
 using UnityEngine;
 using Xunit;
 
@@ -11,7 +13,14 @@ namespace Brivenex.AC.Tests
     {
         public static string Reset()
         {
-            var data = Path.Combine(Path.GetTempPath(), "AC_Tests", Guid.NewGuid().ToString("N"));
+            // one folder for the whole run, emptied each time: the game keeps paths under Application.dataPath in statics
+            var data = Path.Combine(Path.GetTempPath(), "AC_Tests", Environment.ProcessId.ToString());
+            if (Directory.Exists(data))
+            {
+                Directory.Delete(data, true);
+            }
+            // the player's statistics are a process-wide singleton in the game: each test starts from none
+            typeof(GameInfo).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             EngineHost.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"), data);
             return data;
         }

@@ -279,7 +279,7 @@ namespace Brivenex.AC.Controller
 
         public override string GetFullName()
         {
-            return "Brivenex.AC.Controller.CharBasicController";
+            return GetType().FullName;
         }
 
         #endregion

@@ -8,14 +8,14 @@ namespace Brivenex.AC.Controller.Animation.Enemy
         public bool SupportTriggerFire;
         private bool _isDead;
 
-        private EnemyNormalCombatService _enemyNormalCombatService;
+        private EnemyMuiltNormalCombatService _enemyNormalCombatService;
 
         protected override void Start()
         {
             base.Start();
             if (RangeCombatService != null)
             {
-                _enemyNormalCombatService = RangeCombatService as EnemyNormalCombatService;
+                _enemyNormalCombatService = RangeCombatService as EnemyMuiltNormalCombatService;
                 _enemyNormalCombatService.OnReadyFired += OnReadyFire;
                 _enemyNormalCombatService.IsSupportAnimationTrigger = SupportTriggerFire;
             }
@@ -26,7 +26,7 @@ namespace Brivenex.AC.Controller.Animation.Enemy
         {
             if (_isDead)
                 return;
-            if (MoveService != null || MoveService.IsMove)
+            if (MoveService == null || !MoveService.IsMove)
             {
                 SetAnimation(IdleAnimation, true);
             }
@@ -44,7 +44,7 @@ namespace Brivenex.AC.Controller.Animation.Enemy
         {
             if (e.ToString() == AttackAnimationName)
             {
-                _enemyNormalCombatService.OnEnemyRangeComFireedEvent();
+                _enemyNormalCombatService.Valid = true;
             }
         }
         protected override void OnPreviewDestroy(object sender, Brivenex.AC.EventArgs.DestroyCharEventArgs e)

@@ -24,7 +24,7 @@ namespace Brivenex.AC
         {
             if (_isDead)
                 return;
-            if (MoveService != null || MoveService.IsMove)
+            if (MoveService == null || !MoveService.IsMove)
             {
                 SetAnimation(IdleAnimation, true);
             }

@@ -27,7 +27,11 @@ namespace Brivenex.AC.Controller.Animation.Enemy
                 _enemyNormalCombatService = RangeCombatService as EnemyNormalCombatService;
                 _enemyNormalCombatService.OnReadyFired += OnReadyFire;
             }
+        }
 
+        protected override void Awake()
+        {
+            base.Awake();
             _enemyUneBehaviour = GetComponentInParent<EnemyUneBehaviour>();
             if (_enemyUneBehaviour != null)
             {

@@ -52,7 +52,7 @@ namespace Assets.Scripts.Behaviour.Enemy
 
             while (enabled)
             {
-                if (_callUpChar.Count <= MaxLimit)
+                if (_callUpChar.Count < MaxLimit)
                 {
                     yield return StartCoroutine(UtilHelper.WaitForSeconds(DelayTime));
                     for(int i = 0; i < OnceGenerateCount; i++)

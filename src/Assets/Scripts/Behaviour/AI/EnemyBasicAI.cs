@@ -131,7 +131,7 @@ namespace Brivenex.AC.AI
 
         public override string GetFullName()
         {
-            return "Brivenex.AC.AI.EnemyBasicAI";
+            return GetType().FullName;
         }
 
 

@@ -28,7 +28,7 @@ namespace Assets.Scripts.Behaviour.Boss.Elexander
         }
         private void CallUpEnemy()
         {
-            if (_callUpChar.Count <= MaxLimit&& CallUpPrefab)
+            if (_callUpChar.Count < MaxLimit&& CallUpPrefab)
             {
                 GameObject obj = Instantiate(CallUpPrefab, transform.position + new Vector3(Random.Range(-1.9f, 2.1f), Random.Range(-1.9f, 2.1f), 0), EnemyCallUpObj.transform.rotation) as GameObject;
                 obj.tag = "Enemy";

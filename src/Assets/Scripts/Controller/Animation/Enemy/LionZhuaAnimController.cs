@@ -56,5 +56,9 @@ namespace Assets.Scripts.Controller.Animation.Enemy
 
         }
 
+        protected override void Update()
+        {
+        }
+
     }
 }

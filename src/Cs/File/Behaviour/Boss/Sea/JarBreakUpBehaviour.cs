@@ -62,7 +62,7 @@ namespace Brivenex.AC.Behaviour.Boss.Sea
                 return;
             }
 
-            if (string.Format(other.gameObject.tag, new object[0]).Equals("PlayerBullet") || string.Format(other.gameObject.tag, new object[0]).Equals("EnemyBullet")
+            if ((string.Format(other.gameObject.tag, new object[0]).Equals("PlayerBullet") || string.Format(other.gameObject.tag, new object[0]).Equals("EnemyBullet"))
             && !IsBreakUp)
             {
                 StartCoroutine(WaitForAgainReleaseCortoutine());

@@ -250,7 +250,7 @@ namespace Brivenex.AC.Behaviour.AI.PathFinding
 
         public override string GetFullName()
         {
-            return "Brivenex.AC.Behaviour.AI.PathFinding.PathFindingAi";
+            return GetType().FullName;
         }
 
         public class NextWayPointDistanceProperty : PropertyData
