@@ -69,13 +69,15 @@ namespace Brivenex.AC.Tests
 
             DamageData.ApplyDamage(enemy, null, 3, new DamageTypeHurt());
             Assert.Equal(8f, damage.CurrentHealth);
-            DamageData.ApplyDamage(enemy, null, 6, new DamageTypeExplode());
+            DamageData.ApplyDamage(enemy, null, 1, new DamageTypeHurt());
+            Assert.Equal(7f, damage.CurrentHealth);
+            DamageData.ApplyDamage(enemy, null, 5, new DamageTypeExplode());
             Assert.Equal(2f, damage.CurrentHealth);
             DamageData.ApplyDamage(enemy, null, 0.2f, new DamageTypeHurt());
             Assert.Equal(1f, damage.CurrentHealth);
             DamageData.ApplyDamage(enemy, null, 2, new DamageTypeHurt());
 
-            Assert.Equal("hurt near hurt hurt hurt preview destroyed", events);
+            Assert.Equal("hurt hurt near hurt hurt hurt preview destroyed", events);
             Assert.False(enemy.GetComponent<CharBasicController>().Enabled);
         }
 

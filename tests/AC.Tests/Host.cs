@@ -19,9 +19,11 @@ namespace Brivenex.AC.Tests
             {
                 Directory.Delete(data, true);
             }
-            // the player's statistics are a process-wide singleton in the game: each test starts from none
+            // the player's statistics and the props' data are process-wide singletons in the game: each test starts anew
             typeof(GameInfo).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             EngineHost.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"), data);
+            typeof(GamePropsManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, Activator.CreateInstance(typeof(GamePropsManager), true));
             return data;
         }
     }

@@ -270,7 +270,7 @@ namespace Brivenex.AC
                 attack -= Defense;
             }
                 
-            CurrentHealth -= attack > 0 ? attack : 1;
+            CurrentHealth = _currentHealth - (attack > 0 ? attack : 1);
         }
 
         protected virtual void PlayHitEffect(DamageData damageData)
