@@ -28,7 +28,7 @@ namespace Brivenex.AC.Tests
         [InlineData("SpiralMulti", 16, 40, 40, 180, 180, "0 5 45 50 90 95 135 140 180 185 225 230 270 275 315 320")]
         [InlineData("HomingLockOn", 3, 40, 40, 90, 0, "90 90 90")]
         [InlineData("PlayerRandomSpiral", 13, 39, 43, 0, 30, null)]
-        [InlineData("FatherRednaxelaRandomSpiral", 13, 39, 43, 0, 30, null)]
+        [InlineData("FatherRednaxelaRandomSpiral", 13, 39, 43, 90, 30, null)]
         public void EachShotPatternLaysOutItsVolleyAsItsCodeComputes(string shooter, int count, float minSpeed, float maxSpeed,
             float centre, float spread, string angles)
         {

@@ -1163,7 +1163,7 @@ namespace Assets.Scripts.Controller.Boss
             {
                 if (this.newRandNumber.Contains(randomValueTemp))
                 {
-                    this.GetRandomPrefabsPath();
+                    return this.GetRandomPrefabsPath();
                 }
                 else
                 {

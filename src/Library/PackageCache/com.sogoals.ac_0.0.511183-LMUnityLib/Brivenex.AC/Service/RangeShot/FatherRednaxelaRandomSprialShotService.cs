@@ -160,7 +160,6 @@ namespace Brivenex.AC.Service.RangeShot
                     var bulletSpeed = UnityEngine.Random.Range(Data.BulletSpeed - ExtraData.RandomSpeedMin, Data.BulletSpeed + ExtraData.RandomSpeedMax);
 
                     //获得子弹随机角度
-                    ExtraData.StartAngle = baseAngle;
                     var centerAngle = ExtraData.StartAngle;
                     var minAngle = centerAngle - ExtraData.RandomRangeSize / 2;
                     var maxAngle = centerAngle + ExtraData.RandomRangeSize / 2;
