@@ -63,7 +63,7 @@ namespace Brivenex.AC.Controller.Boss
             EnemyDamageBehaviour enemyDamageBehaviour = GetComponent<EnemyDamageBehaviour>();
             enemyDamageBehaviour.OnDestroyed += (s, t) =>
             {
-                if (EnemyManager.Instance.Count <= 0)
+                if (EnemyManager.Instance.Count <= 1)
                 {
                     GamePropsManager.Instance.UnlockProp("1152");
                     GamePropsManager.Instance.UnlockProp("1150");

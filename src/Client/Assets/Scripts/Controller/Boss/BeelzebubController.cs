@@ -22,7 +22,7 @@ namespace Brivenex.AC.Controller.Boss
                 _rangeCombatService.CanRun = false;
             }
             StartCoroutine(InitalDataCoroutine());
-            EnemyDamageBehaviour enemyDamageBehaviour = gameObject.GetComponent<EnemyDamageBehaviour>();
+            DamageBehaviour enemyDamageBehaviour = gameObject.GetComponent<DamageBehaviour>();
             enemyDamageBehaviour.OnDestroyed += (s, t) =>
             {
                 GameInfo.Instance.Defeat7Boss(1);

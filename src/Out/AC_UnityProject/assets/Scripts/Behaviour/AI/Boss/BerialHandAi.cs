@@ -155,7 +155,7 @@ namespace Brivenex.AC.Behaviour.Ai.Boss
             Vector3 targetPosition = new Vector3(OriginalPosition.x * (-0.6f), this._tr.position.y,
                 this._tr.position.z);
             var speed = Speed;
-            while (this._tr.position.x - targetPosition.x > 0)
+            while ((this._tr.position.x - targetPosition.x) * OriginalPosition.x > 0)
             {
                 speed += HorizontalAccel;
                 this._tr.position -= (Vector3)(this._tr.position - targetPosition).normalized * speed * Timer.Instance.DeltaTime;
