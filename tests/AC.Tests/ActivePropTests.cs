@@ -9,33 +9,19 @@ using Brivenex.AC.Controller.Magic;
 using Brivenex.AC.Data;
 using Brivenex.AC.Helper;
 using Brivenex.AC.Interface;
-using Brivenex.AC.Manager;
 using Brivenex.AC.Manager.Other;
 using Brivenex.AC.NewStatus;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class ActivePropTests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
-        private static GameObject Find(string name)
-        {
-            return Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
-        }
-
         private static GameObject NewRunWithPlayer()
         {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/MainCamera");
-            var player = Spawn("Prefabs/Player");
+            var player = Host.NewRunWithPlayer();
             EngineHost.Run(0.1f);
             player.GetComponent<DrainSoulBehaviour>().CurrentSoul = 20;
             return player;
@@ -46,19 +32,6 @@ namespace Brivenex.AC.Tests
         {
             Spawn("Prefabs/Props/Any/" + name);
             EngineHost.Run(0.2f);
-        }
-
-        private static void Press(string button)
-        {
-            EngineHost.SetButton(button, true);
-            EngineHost.Step();
-            EngineHost.SetButton(button, false);
-            EngineHost.Step();
-        }
-
-        private static float Health(GameObject go)
-        {
-            return go.GetComponent<DamageBehaviour>().CurrentHealth;
         }
 
         private static GameObject Tough(GameObject go, float health)

@@ -1,9 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using Assets.Scripts.Controller.Boss;
 using Brivenex.AC.Controller.Bullet;
-using Brivenex.AC.Data;
 using Brivenex.AC.Helper;
 using Brivenex.AC.Manager;
 using Brivenex.AC.Prop;
@@ -11,26 +9,12 @@ using Brivenex.AC.Service.RangeShot;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class Boss1Tests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
-        private static GameObject NewRunWithPlayer()
-        {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/AstarPath");
-            Spawn("Prefabs/MainCamera");
-            return Spawn("Prefabs/Player", 0, -6);
-        }
-
         private static GameObject Find(string word)
         {
             return UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name.Contains(word));
@@ -59,27 +43,6 @@ namespace Brivenex.AC.Tests
             return UnityEngine.Object.FindObjectsOfType<BulletController>().Count(b => b.CompareTag("BossBullet"));
         }
 
-        private static void Hurt(GameObject go, float attack)
-        {
-            DamageData.ApplyDamage(go, null, attack, new DamageTypeIgnoreDefense());
-        }
-
-        private static string Printed(Action action)
-        {
-            var stdout = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(stdout);
-            }
-            return output.ToString();
-        }
-
         // Kills the boss and checks what its death gives: the sin boss it counts as (or none), its props, its achievement.
         private static void KillForRewards(GameObject boss, int sinIndex, string achievement, string[] props, Action dying = null)
         {
@@ -105,7 +68,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void SamaelSleepsUntilHurtThenFiresAndSpraysSineWavesNearDeath()
         {
-            NewRunWithPlayer();
+            NewRunWithPlayer(0, -6, pathfinding: true);
             var boss = Spawn("Prefabs/Boss/Samael", 0, 2);
             EngineHost.Run(3);
             Assert.Equal("Sleep", Anim(boss));
@@ -131,7 +94,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void BeelzebubHoldsFireThenShootsAndItsWingPassesHurtToItsCore()
         {
-            NewRunWithPlayer();
+            NewRunWithPlayer(0, -6, pathfinding: true);
             var boss = Spawn("Prefabs/Boss/Beelzebub", 0, 2);
             EngineHost.Run(3.3f);
             Assert.Equal(0, BossBullets());
@@ -147,7 +110,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void MammonCallsUpItsSwordThenAShieldThatGuardsItThenItsBall()
         {
-            NewRunWithPlayer();
+            NewRunWithPlayer(0, -6, pathfinding: true);
             var boss = Spawn("Prefabs/Boss/Mammon", 0, 3);
             EngineHost.Run(3.2f);
             Assert.Equal("CallUp", Anim(boss));
@@ -174,7 +137,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void BerialWakesThenFiresAndItsHandsSlamAndSweepAcrossThePlayersRow()
         {
-            NewRunWithPlayer();
+            NewRunWithPlayer(0, -6, pathfinding: true);
             var boss = Spawn("Prefabs/Boss/Berial", 0, 4);
             var body = boss.transform.Find("Body").gameObject;
             var left = boss.transform.Find("LeftHand");
@@ -201,7 +164,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void LuciferDropsFeathersRoundItsBubbleThenCastsTheEndResultAndAuroraNearDeath()
         {
-            var player = NewRunWithPlayer();
+            var player = NewRunWithPlayer(0, -6, pathfinding: true);
             var hp = player.GetComponent<PlayerDamageBehaviour>();
             hp.MaxHealth = 100;
             hp.CurrentHealth = 100;
@@ -228,7 +191,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void AWanderingBubbleShieldsThePlayerFromHarmAndFromTheEndResultWhileInside()
         {
-            var player = NewRunWithPlayer();
+            var player = NewRunWithPlayer(0, -6, pathfinding: true);
             var hp = player.GetComponent<PlayerDamageBehaviour>();
             var lucifer = Spawn("Prefabs/Boss/Lucifer", 0, 5).GetComponent<LuciferController>();
             Spawn("Prefabs/Boss/Lucifer/BubbleMaker");
@@ -247,7 +210,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void LeviathanRisesAtItsPointsAndJetsAtTheMarkedPlayerOrSpinsItsMainJet()
         {
-            NewRunWithPlayer();
+            NewRunWithPlayer(0, -6, pathfinding: true);
             var boss = Spawn("Prefabs/Boss/Leviathan");
             var ai = boss.GetComponent<Brivenex.AC.Behaviour.Ai.Boss.LeviathanPointRandomAI>();
             var jet = boss.transform.Find("Jet");
@@ -275,7 +238,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void TheWerewolfFlashesBesideThePlayerAndClawsIt()
         {
-            var player = NewRunWithPlayer();
+            var player = NewRunWithPlayer(0, -6, pathfinding: true);
             var boss = Spawn("Prefabs/Boss/Werewolf", 0, 4);
             var claw = boss.transform.Find("Claw");
             EngineHost.Run(3.4f);
@@ -298,7 +261,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void TheWerewolfGivesNothingWhileOtherEnemiesLive()
         {
-            NewRunWithPlayer();
+            NewRunWithPlayer(0, -6, pathfinding: true);
             var boss = Spawn("Prefabs/Boss/Werewolf", 0, 4);
             Spawn("Prefabs/Enemy/Enemy", 6, 6);
             EngineHost.Run(0.5f);

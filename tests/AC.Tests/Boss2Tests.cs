@@ -1,50 +1,14 @@
 using System;
-using System.IO;
 using System.Linq;
-using Brivenex.AC.Data;
 using Brivenex.AC.Manager;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class Boss2Tests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
-        private static GameObject NewRunWithPlayer(float x = 0, float y = 0)
-        {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/MainCamera");
-            return Spawn("Prefabs/Player", x, y);
-        }
-
-        private static void Hurt(GameObject go, float attack)
-        {
-            DamageData.ApplyDamage(go, null, attack, new DamageTypeIgnoreDefense());
-        }
-
-        private static string Output(Action run)
-        {
-            var output = new StringWriter();
-            var stdout = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                run();
-            }
-            finally
-            {
-                Console.SetOut(stdout);
-            }
-            return output.ToString();
-        }
-
         [Fact]
         public void DeathSwapsItsBodiesMergesThemNearDeathAndUnlocksItsProp()
         {
@@ -68,7 +32,7 @@ namespace Brivenex.AC.Tests
             Assert.False(death.transform.Find("Phantom").gameObject.activeSelf);
             Assert.Contains(real.GetComponents<Component>(), c => c.GetType().Name == "FractureDamageBehaviour");
 
-            var log = Output(() =>
+            var log = Printed(() =>
             {
                 Hurt(real, 10);
                 EngineHost.Run(1.5f);
@@ -96,7 +60,7 @@ namespace Brivenex.AC.Tests
             Assert.False(fire.activeSelf);
             Assert.Contains(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "Minion(Clone)" && g.transform.position == new Vector3(0, 1, 0));
 
-            var log = Output(() =>
+            var log = Printed(() =>
             {
                 Hurt(bishop, 30);
                 EngineHost.Run(1.2f);
@@ -124,7 +88,7 @@ namespace Brivenex.AC.Tests
             var tome = summoned().Single(g => g.name == "MagicTome(Clone)");
             Assert.InRange(tome.transform.position.x, -4.5f, -2.9f);
 
-            var log = Output(() =>
+            var log = Printed(() =>
             {
                 Hurt(curator, 10);
                 EngineHost.Run(1.2f);
@@ -175,7 +139,7 @@ namespace Brivenex.AC.Tests
             var called = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name.StartsWith("Enemy_")).ToArray();
             Assert.InRange(called.Length, 1, 5);
 
-            var log = Output(() =>
+            var log = Printed(() =>
             {
                 Hurt(boss, 10);
                 EngineHost.Run(1.2f);
@@ -219,7 +183,7 @@ namespace Brivenex.AC.Tests
             Assert.False(mirror.activeSelf);
             Assert.Equal(Vector3.zero, body.transform.position);
 
-            var log = Output(() =>
+            var log = Printed(() =>
             {
                 Hurt(body, 13);
                 EngineHost.Run(1.2f);

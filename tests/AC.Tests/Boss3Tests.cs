@@ -1,77 +1,23 @@
-using System;
-using System.IO;
 using System.Linq;
 using Brivenex.AC.Behaviour.Boss.Sea;
-using Brivenex.AC.Data;
-using Brivenex.AC.Helper;
 using Brivenex.AC.Manager;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class Boss3Tests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
-        private static GameObject NewRunWithPlayer(float x = 0, float y = -6)
-        {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/AstarPath");
-            Spawn("Prefabs/MainCamera");
-            return Spawn("Prefabs/Player", x, y);
-        }
-
-        private static GameObject[] All(string name)
-        {
-            return UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name + "(Clone)").ToArray();
-        }
-
-        private static string Anim(GameObject boss)
-        {
-            return boss.GetComponentInChildren<SkeletonAnimation>().AnimationName;
-        }
-
         private static float Health(GameObject go)
         {
             return go.GetComponent<EnemyDamageBehaviour>().CurrentHealth;
         }
 
-        private static void Hurt(GameObject go, float attack)
-        {
-            DamageData.ApplyDamage(go, null, attack, new DamageTypeIgnoreDefense());
-        }
-
-        private static string Printed(Action action)
-        {
-            var stdout = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(stdout);
-            }
-            return output.ToString();
-        }
-
         private static void Near(float x, float y, GameObject go, float within = 0.1f)
         {
             Assert.True(Vector3.Distance(new Vector3(x, y, 0), go.transform.position) < within, go.name + " at " + go.transform.position);
-        }
-
-        private static int KillCount(string name)
-        {
-            return (int?)JObject.Parse(JsonHelper.Serialize(GameInfo.Instance))["d"]["_counts"][name] ?? 0;
         }
 
         // Kills the boss and checks what its death prints and unlocks.
@@ -90,7 +36,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void BlacksSwordsFallInWavesAndOnlyASwordOnTheBossOpensItToDamage()
         {
-            var player = NewRunWithPlayer(0, -1.2f);
+            var player = NewRunWithPlayer(0, -1.2f, pathfinding: true);
             var boss = Spawn("Prefabs/Boss/Black");
             EngineHost.Run(1);
             Hurt(boss, 5);
@@ -116,7 +62,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void RedMarksThePlayerDropsBombsEveryTenSecondsAndPlaysSkillEachTurn()
         {
-            var player = NewRunWithPlayer();
+            var player = NewRunWithPlayer(0, -6, pathfinding: true);
             var boss = Spawn("Prefabs/Boss/Red", 0, 6);
             EngineHost.Run(0.1f);
             var area = All("PlayerArea").Single();
@@ -135,7 +81,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void SeasNotesGoToTheirJarsAndAFullJarBrokenOnceHurtsTheBoss()
         {
-            NewRunWithPlayer(-4, -4);
+            NewRunWithPlayer(-4, -4, pathfinding: true);
             var jars = new[] { "Yellow", "Blue", "Red", "White" }.Select(c => Spawn("Prefabs/Boss/Sea/Jar_" + c, -4, -4)).ToArray();
             var boss = Spawn("Prefabs/Boss/Sea", 4, 4);
             EngineHost.Run(12);
@@ -157,7 +103,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void AgeSummonsSpidersByStageAndTheyGoWithIt()
         {
-            NewRunWithPlayer(0, -8);
+            NewRunWithPlayer(0, -8, pathfinding: true);
             var boss = Spawn("Prefabs/Boss/Age", 0, 4);
             EngineHost.Run(5.1f);
             Assert.Equal(4, All("Spider").Length);
@@ -184,7 +130,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void ElexanderWandersUnderHolyLightSummonsWhenHurtAndHisFairySparesHimOnce()
         {
-            var player = NewRunWithPlayer();
+            var player = NewRunWithPlayer(0, -6, pathfinding: true);
             var boss = Spawn("Prefabs/Boss/Elexander", 0, 4);
             var fairy = Spawn("Prefabs/Boss/Elexander/Halfairy", 1, 5);
             var damage = boss.GetComponent<ElexanderDamageBehaviour>();
@@ -218,7 +164,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void ZekesPawFallsOnThePlayerEveryFiveSecondsAndRisesAgain()
         {
-            NewRunWithPlayer(3, -2);
+            NewRunWithPlayer(3, -2, pathfinding: true);
             var paw = Spawn("Prefabs/Boss/Zeke", 0, 25);
             for (var i = 0; i < 600 && All("Warning").Length == 0; i++)
             {
@@ -246,7 +192,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void AsmodeusCallsUpTwoAtATimeUpToEightAndTheGardenerBossPlants()
         {
-            NewRunWithPlayer();
+            NewRunWithPlayer(0, -6, pathfinding: true);
             var boss = Spawn("Prefabs/Boss/Asmodeus", 6, 4);
             var gardener = Spawn("Prefabs/Boss/Gardener", -6, 3);
             EngineHost.Run(3.2f);

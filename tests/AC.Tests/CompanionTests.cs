@@ -7,33 +7,15 @@ using Brivenex.AC.Manager;
 using Brivenex.AC.Service.AI;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class CompanionTests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
         private static GameObject Find(string name)
         {
             return Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name + "(Clone)");
-        }
-
-        private static GameObject NewRunWithPlayer(float x = 0)
-        {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/MainCamera");
-            return Spawn("Prefabs/Player", x);
-        }
-
-        private static void Near(float x, float y, GameObject go, float within = 1)
-        {
-            Assert.True(Vector3.Distance(new Vector3(x, y, 0), go.transform.position) < within, go.name + " at " + go.transform.position);
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using Brivenex.AC.Behaviour;
 using Brivenex.AC.Behaviour.Player;
 using Brivenex.AC.Common;
@@ -16,21 +15,12 @@ using Brivenex.AC.PartialDamage;
 using Brivenex.AC.UI;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class DamageTests
     {
-        private static GameObject Spawn(string path, float x = 0)
-        {
-            return (GameObject)Object.Instantiate(Resources.Load(path), new Vector3(x, 0, 0), Quaternion.identity);
-        }
-
-        private static GameObject Find(string name)
-        {
-            return Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
-        }
-
         private static string NewRunWithPlayer(out GameObject player)
         {
             var data = Host.Reset();

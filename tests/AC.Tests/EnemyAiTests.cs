@@ -5,41 +5,17 @@ using Brivenex.AC.Common;
 using Brivenex.AC.Controller;
 using Brivenex.AC.Controller.Enemy;
 using Brivenex.AC.Data;
-using Brivenex.AC.Manager;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class EnemyAiTests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
-        private static GameObject[] All(string name)
-        {
-            return Object.FindObjectsOfType<GameObject>().Where(g => g.name == name + "(Clone)").ToArray();
-        }
-
-        private static GameObject NewRunWithPlayer(float x = 0, float y = 0)
-        {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/MainCamera");
-            return Spawn("Prefabs/Player", x, y);
-        }
-
         private static void Kill(GameObject go)
         {
             DamageData.ApplyDamage(go, null, 1000, new DamageTypeHurt());
-        }
-
-        private static void Near(float x, float y, GameObject go, float within = 1)
-        {
-            Assert.True(Vector3.Distance(new Vector3(x, y, 0), go.transform.position) < within, go.name + " at " + go.transform.position);
         }
 
         [Fact]

@@ -7,25 +7,12 @@ using Brivenex.AC.Data;
 using Brivenex.AC.Manager;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class EnemyAnimTests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
-        private static GameObject NewRunWithPlayer(float x, float y)
-        {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/MainCamera");
-            return Spawn("Prefabs/Player", x, y);
-        }
-
         // what track 0 played, frame by frame, without repeats
         private static List<string> Played(SkeletonAnimation skeleton, float seconds)
         {

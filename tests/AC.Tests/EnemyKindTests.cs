@@ -5,43 +5,14 @@ using Brivenex.AC.Common;
 using Brivenex.AC.Controller;
 using Brivenex.AC.Controller.Bullet;
 using Brivenex.AC.Data;
-using Brivenex.AC.Manager;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class EnemyKindTests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
-        private static GameObject[] All(string name)
-        {
-            return Object.FindObjectsOfType<GameObject>().Where(g => g.name == name + "(Clone)").ToArray();
-        }
-
-        private static GameObject NewRunWithPlayer(float x = 0, float y = 0)
-        {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/MainCamera");
-            return Spawn("Prefabs/Player", x, y);
-        }
-
-        private static float Health(GameObject go)
-        {
-            return go.GetComponent<DamageBehaviour>().CurrentHealth;
-        }
-
-        private static string Anim(GameObject go)
-        {
-            return go.GetComponentInChildren<SkeletonAnimation>().AnimationName;
-        }
-
         private static void Hit(GameObject go, float attack)
         {
             DamageData.ApplyDamage(go, null, attack, new DamageTypeHurt());

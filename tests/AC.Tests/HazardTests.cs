@@ -5,37 +5,18 @@ using Assets.Scripts.Controller.BrimstoneFire;
 using Brivenex.AC.Behaviour;
 using Brivenex.AC.Behaviour.Other;
 using Brivenex.AC.Controller.Bullet;
-using Brivenex.AC.Manager;
 using Brivenex.AC.Other.Scene;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class HazardTests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
         private static GameObject[] All(string name)
         {
             return UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name).ToArray();
-        }
-
-        private static float Hp(GameObject go)
-        {
-            return go.GetComponent<DamageBehaviour>().CurrentHealth;
-        }
-
-        private static GameObject NewRunWithPlayer()
-        {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/MainCamera");
-            return Spawn("Prefabs/Player");
         }
 
         private static string Track(GameObject go, int track)
@@ -57,7 +38,7 @@ namespace Brivenex.AC.Tests
             EngineHost.Run(1f);
 
             Assert.False(bomb);
-            Assert.Equal(12, Hp(dummy));
+            Assert.Equal(12, Health(dummy));
             Assert.False(barrel);
             Assert.Single(All("StaticDestroy_Residue_Blood(Clone)"));
         }
@@ -70,8 +51,8 @@ namespace Brivenex.AC.Tests
             Spawn("Prefabs/Hazards/Explosion").GetComponent<ExplosionBehaviour>().IsExplosionDamageSelf = true;
             EngineHost.Run(0.5f);
 
-            Assert.Equal(20, Hp(dummy));
-            Assert.True(Hp(player) < 6);
+            Assert.Equal(20, Health(dummy));
+            Assert.True(Health(player) < 6);
         }
 
         [Fact]
@@ -86,7 +67,7 @@ namespace Brivenex.AC.Tests
             EngineHost.Run(1f);
 
             Assert.InRange(tornado.transform.position.x, 4.5f, 5.5f);
-            Assert.Equal(15, Hp(dummy));
+            Assert.Equal(15, Health(dummy));
             EngineHost.Run(2.1f);
             Assert.False(tornado);
         }
@@ -99,8 +80,8 @@ namespace Brivenex.AC.Tests
             var magic = Spawn("Prefabs/AsyLoader/HolyLightMagic");
             EngineHost.Run(0.5f);
 
-            Assert.Equal(0, Hp(dummy));
-            Assert.Equal(6, Hp(player));
+            Assert.Equal(0, Health(dummy));
+            Assert.Equal(6, Health(player));
             EngineHost.Run(5.6f);
             Assert.False(magic);
         }
@@ -115,7 +96,7 @@ namespace Brivenex.AC.Tests
 
             Assert.InRange(blade.transform.position.x, 9.5f, 10.5f);
             Assert.NotEqual(Quaternion.identity, blade.transform.Find("Blade").rotation);
-            Assert.Equal(16, Hp(dummy));
+            Assert.Equal(16, Health(dummy));
             EngineHost.Run(0.6f);
             Assert.False(blade);
         }
@@ -128,11 +109,11 @@ namespace Brivenex.AC.Tests
             ring.GetComponent<BrimstoneFireController>().IsPlayBirFire = false;
             EngineHost.Run(1f);
             Assert.Equal(8, All("FireBreath(Clone)").Count(f => f.transform.parent == ring.transform));
-            Assert.Equal(6, Hp(player));
+            Assert.Equal(6, Health(player));
 
             ring.GetComponent<BrimstoneFireController>().IsPlayBirFire = true;
             EngineHost.Run(0.1f);
-            Assert.True(Hp(player) < 6);
+            Assert.True(Health(player) < 6);
         }
 
         [Fact]
@@ -172,8 +153,8 @@ namespace Brivenex.AC.Tests
             Spawn("Prefabs/Hazards/Shengguang", 5);
             EngineHost.Run(1f);
 
-            Assert.Equal(5, Hp(player));
-            Assert.Equal(8, Hp(dummy));
+            Assert.Equal(5, Health(player));
+            Assert.Equal(8, Health(dummy));
             Assert.Equal("Attack", Track(sword, 0));
         }
 
@@ -187,8 +168,8 @@ namespace Brivenex.AC.Tests
             Spawn("Prefabs/Hazards/LionZhua");
             EngineHost.Run(1f);
 
-            Assert.Equal(18, Hp(dummy));
-            Assert.Equal(4, Hp(player));
+            Assert.Equal(18, Health(dummy));
+            Assert.Equal(4, Health(player));
         }
 
         [Fact]
@@ -198,7 +179,7 @@ namespace Brivenex.AC.Tests
             player.GetComponent<StatusBehaviour>().AddImmuneStatus(Common.StatusType.Poison);
             Spawn("Prefabs/Hazards/Poison");
             EngineHost.Run(1f);
-            Assert.Equal(6, Hp(player));
+            Assert.Equal(6, Health(player));
         }
 
         [Fact]
@@ -207,7 +188,7 @@ namespace Brivenex.AC.Tests
             var player = NewRunWithPlayer();
             Spawn("Prefabs/Hazards/Claw");
             EngineHost.Run(0.5f);
-            Assert.Equal(3, Hp(player));
+            Assert.Equal(3, Health(player));
 
             var needle = Spawn("Prefabs/Hazards/Needle", 5);
             EngineHost.Run(0.2f);
@@ -218,7 +199,7 @@ namespace Brivenex.AC.Tests
             needle.GetComponent<NeedleDamageBehaviour>().NeverDamage = true;
             needle.transform.position = player.transform.position;
             EngineHost.Run(0.2f);
-            Assert.Equal(3, Hp(player));
+            Assert.Equal(3, Health(player));
         }
 
         [Fact]
@@ -228,7 +209,7 @@ namespace Brivenex.AC.Tests
             var hit = Spawn("Prefabs/Hazards/HomingMissile");
             var miss = Spawn("Prefabs/Hazards/HomingMissile", 10);
             EngineHost.Run(0.2f);
-            Assert.Equal(5, Hp(player));
+            Assert.Equal(5, Health(player));
             Assert.False(hit);
             Assert.Single(All("MissileBoom(Clone)"));
             EngineHost.Run(2.2f);
@@ -245,8 +226,8 @@ namespace Brivenex.AC.Tests
             Spawn("Prefabs/Hazards/FireBreath");
             EngineHost.Run(0.7f);
 
-            Assert.Equal(3, Hp(player));
-            Assert.True(Hp(dummy) < 10);
+            Assert.Equal(3, Health(player));
+            Assert.True(Health(dummy) < 10);
             Assert.False(bullet.GetComponent<BulletController>().CanDamage);
         }
         [Fact]

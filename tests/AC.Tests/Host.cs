@@ -1,7 +1,14 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using Brivenex.AC.Controller;
+using Brivenex.AC.Data;
+using Brivenex.AC.Helper;
+using Brivenex.AC.Interface;
 using Brivenex.AC.Manager;
+using Brivenex.AC.Service.RangeCombat;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +32,98 @@ namespace Brivenex.AC.Tests
             typeof(GamePropsManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static)
                 .SetValue(null, Activator.CreateInstance(typeof(GamePropsManager), true));
             return data;
+        }
+
+        // The helpers the tests share: a loaded first level, prefabs, the player's input, and what the game printed.
+
+        public static GameObject Spawn(string path, float x = 0, float y = 0)
+        {
+            return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
+        }
+
+        public static GameObject Find(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
+        }
+
+        public static GameObject[] All(string name)
+        {
+            return UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == name + "(Clone)").ToArray();
+        }
+
+        // A new run on the first level: the camera and the player at (x, y); with pathfinding, the A* grid before them.
+        public static GameObject NewRunWithPlayer(float x = 0, float y = 0, bool pathfinding = false)
+        {
+            Reset();
+            SceneManager.Instance.LoadFirstLevel();
+            EngineHost.Run(0.1f);
+            if (pathfinding)
+            {
+                Spawn("Prefabs/AstarPath");
+            }
+            Spawn("Prefabs/MainCamera");
+            return Spawn("Prefabs/Player", x, y);
+        }
+
+        public static void Press(string button)
+        {
+            EngineHost.SetButton(button, true);
+            EngineHost.Step();
+            EngineHost.SetButton(button, false);
+            EngineHost.Step();
+        }
+
+        public static void Walk(string axis, float value, float seconds)
+        {
+            EngineHost.SetAxis(axis, value);
+            EngineHost.Run(seconds);
+            EngineHost.SetAxis(axis, 0);
+        }
+
+        public static float Health(GameObject go)
+        {
+            return go.GetComponent<DamageBehaviour>().CurrentHealth;
+        }
+
+        public static void Hurt(GameObject go, float attack)
+        {
+            DamageData.ApplyDamage(go, null, attack, new DamageTypeIgnoreDefense());
+        }
+
+        public static string Anim(GameObject go)
+        {
+            return go.GetComponentInChildren<SkeletonAnimation>().AnimationName;
+        }
+
+        public static void Near(float x, float y, GameObject go, float within = 1)
+        {
+            Assert.True(Vector3.Distance(new Vector3(x, y, 0), go.transform.position) < within, go.name + " at " + go.transform.position);
+        }
+
+        public static PlayerRangeCombatService Combat(PlayerController player)
+        {
+            return (PlayerRangeCombatService)player.ServiceLocator.GetInstance<IRangeCombatService>();
+        }
+
+        public static int KillCount(string name)
+        {
+            return (int?)JObject.Parse(JsonHelper.Serialize(GameInfo.Instance))["d"]["_counts"][name] ?? 0;
+        }
+
+        public static string Printed(Action action)
+        {
+            var stdout = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+            return output.ToString();
         }
     }
 }

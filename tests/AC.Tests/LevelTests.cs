@@ -9,37 +9,12 @@ using Brivenex.AC.Foundation;
 using Brivenex.AC.Manager;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class LevelTests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
-        private static GameObject Find(string name)
-        {
-            return UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
-        }
-
-        private static void Walk(string axis, float value, float seconds)
-        {
-            EngineHost.SetAxis(axis, value);
-            EngineHost.Run(seconds);
-            EngineHost.SetAxis(axis, 0);
-        }
-
-        private static GameObject NewRunWithPlayer()
-        {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/MainCamera");
-            return Spawn("Prefabs/Player");
-        }
-
         // The boss stand-in dies beside what waits for its death (a portal opens once it is gone and the enemies are cleared).
         private static GameObject KillBossBeside(string path)
         {

@@ -14,32 +14,18 @@ using Brivenex.AC.Manager;
 using Brivenex.AC.Manager.Other;
 using Brivenex.AC.Other.Scene;
 using Brivenex.AC.Prop;
-using Brivenex.AC.Service.RangeCombat;
 using Brivenex.AC.Service.RangeShot;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class PassivePropTests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
-        private static GameObject Find(string name)
-        {
-            return Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
-        }
-
         private static PlayerController NewRunWithPlayer()
         {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/MainCamera");
-            return Spawn("Prefabs/Player").GetComponent<PlayerController>();
+            return Host.NewRunWithPlayer().GetComponent<PlayerController>();
         }
 
         // Each spawner makes its prop on the player, who takes it on the next physics step.
@@ -50,11 +36,6 @@ namespace Brivenex.AC.Tests
                 Spawn("Prefabs/Props/Any/" + name, 0.4f);
             }
             EngineHost.Run(0.1f);
-        }
-
-        private static PlayerRangeCombatService Combat(PlayerController player)
-        {
-            return (PlayerRangeCombatService)player.ServiceLocator.GetInstance<IRangeCombatService>();
         }
 
         private static void Fire(float seconds)

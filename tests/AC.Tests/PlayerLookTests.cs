@@ -3,32 +3,18 @@ using System.IO;
 using System.Linq;
 using Brivenex.AC.Controller;
 using Brivenex.AC.Data;
-using Brivenex.AC.Manager;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class PlayerLookTests
     {
-        private static GameObject Spawn(string path, float x = 0)
-        {
-            return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, 0, 0), Quaternion.identity);
-        }
-
-        private static GameObject NewPlayer()
-        {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/MainCamera");
-            return Spawn("Prefabs/Player");
-        }
-
         [Fact]
         public void ThePlayerAnimatesByDirectionStepsRipplesAndWindsItsScarf()
         {
-            var player = NewPlayer();
+            var player = NewRunWithPlayer();
             Spawn("Prefabs/PlayerStepEffect");
             var spine = player.GetComponentInChildren<SkeletonAnimation>();
             Func<float, float, float, string> play = (axis, aim, seconds) =>
@@ -65,7 +51,7 @@ namespace Brivenex.AC.Tests
             Console.SetOut(output);
             try
             {
-                var player = NewPlayer();
+                var player = NewRunWithPlayer();
                 Spawn("Prefabs/Props/Key", 3);
                 EngineHost.SetAxis("Horizontal", 1);
                 EngineHost.Run(1);

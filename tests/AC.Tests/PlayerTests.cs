@@ -8,19 +8,14 @@ using Brivenex.AC.Interface;
 using Brivenex.AC.Manager;
 using Brivenex.AC.NewStatus;
 using Brivenex.AC.Service.Move;
-using Brivenex.AC.Service.RangeCombat;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class PlayerTests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
         private static PlayerController NewPlayer(string data = null)
         {
             if (data == null)
@@ -35,16 +30,6 @@ namespace Brivenex.AC.Tests
             EngineHost.Run(0.1f);
             Spawn("Prefabs/MainCamera");
             return Spawn("Prefabs/Player").GetComponent<PlayerController>();
-        }
-
-        private static PlayerRangeCombatService Combat(PlayerController player)
-        {
-            return (PlayerRangeCombatService)player.ServiceLocator.GetInstance<IRangeCombatService>();
-        }
-
-        private static float Health(GameObject go)
-        {
-            return go.GetComponent<DamageBehaviour>().CurrentHealth;
         }
 
         private static BulletController[] Bullets()

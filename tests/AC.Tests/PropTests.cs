@@ -3,43 +3,16 @@ using Brivenex.AC.Behaviour;
 using Brivenex.AC.Behaviour.Player;
 using Brivenex.AC.Common;
 using Brivenex.AC.Controller.Props;
-using Brivenex.AC.Manager;
 using Brivenex.AC.Manager.Other;
 using Brivenex.AC.Prop;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class PropTests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
-        private static GameObject Find(string name)
-        {
-            return Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
-        }
-
-        private static GameObject NewRunWithPlayer()
-        {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/MainCamera");
-            return Spawn("Prefabs/Player");
-        }
-
-        private static void Press(string button)
-        {
-            EngineHost.SetButton(button, true);
-            EngineHost.Step();
-            EngineHost.SetButton(button, false);
-            EngineHost.Step();
-        }
-
         private static void Walk(float seconds)
         {
             EngineHost.SetAxis("Horizontal", 1);

@@ -6,21 +6,12 @@ using Brivenex.AC.Behaviour.Player;
 using Brivenex.AC.Manager;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class RunTests
     {
-        private static GameObject Spawn(string path, float x = 0)
-        {
-            return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, 0, 0), Quaternion.identity);
-        }
-
-        private static GameObject Find(string name)
-        {
-            return UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name);
-        }
-
         private static string NewRun()
         {
             var data = Host.Reset();

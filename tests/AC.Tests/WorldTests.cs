@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using Brivenex.AC.Behaviour.GameProps;
 using Brivenex.AC.Behaviour.Player;
@@ -9,16 +7,12 @@ using Brivenex.AC.Manager;
 using Brivenex.AC.Prop;
 using UnityEngine;
 using Xunit;
+using static Brivenex.AC.Tests.Host;
 
 namespace Brivenex.AC.Tests
 {
     public class WorldTests
     {
-        private static GameObject Spawn(string path, float x = 0, float y = 0)
-        {
-            return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
-        }
-
         private static GameProp[] Props()
         {
             return UnityEngine.Object.FindObjectsOfType<GameProp>();
@@ -29,43 +23,10 @@ namespace Brivenex.AC.Tests
             return Props().Single(p => p.transform.position == new Vector3(x, y, 0));
         }
 
-        private static GameObject NewRunWithPlayer()
-        {
-            Host.Reset();
-            SceneManager.Instance.LoadFirstLevel();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/AstarPath");
-            Spawn("Prefabs/MainCamera");
-            return Spawn("Prefabs/Player");
-        }
-
-        private static void Walk(string axis, float value, float seconds)
-        {
-            EngineHost.SetAxis(axis, value);
-            EngineHost.Run(seconds);
-            EngineHost.SetAxis(axis, 0);
-        }
-
-        private static string Printed(Action action)
-        {
-            var stdout = Console.Out;
-            var output = new StringWriter();
-            Console.SetOut(output);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Console.SetOut(stdout);
-            }
-            return output.ToString();
-        }
-
         [Fact]
         public void AKeyDoorOpensForAPlayerFacingItWithTheKeyAndGoes()
         {
-            var keys = NewRunWithPlayer().GetComponent<PlayerKeyEquipBehaviour>();
+            var keys = NewRunWithPlayer(pathfinding: true).GetComponent<PlayerKeyEquipBehaviour>();
             var door = Spawn("Prefabs/Props/GoldDoor", 3).GetComponent<DoorController>();
             Spawn("Prefabs/Props/Key", 6);
             var opened = "";
@@ -86,7 +47,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void AKeyDoorStaysShutForAPlayerWalkingAlongIt()
         {
-            var keys = NewRunWithPlayer().GetComponent<PlayerKeyEquipBehaviour>();
+            var keys = NewRunWithPlayer(pathfinding: true).GetComponent<PlayerKeyEquipBehaviour>();
             var door = Spawn("Prefabs/Props/GoldDoor", 0, -4).GetComponent<DoorController>();
             Spawn("Prefabs/Props/Key", 0, -1.5f);
             Walk("Vertical", -1, 0.8f);
@@ -98,7 +59,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void AnEventDoorOpensWhenItsEnemyDies()
         {
-            NewRunWithPlayer();
+            NewRunWithPlayer(pathfinding: true);
             var room = Spawn("Prefabs/Props/EventDoorRoom");
             var door = room.transform.Find("EventDoor").GetComponent<DoorController>();
             var enemy = room.transform.Find("Enemy").GetComponent<DamageBehaviour>();
@@ -117,7 +78,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void AGoldChestTakesAKeyAndGivesARankedPropASilverOneGoldOrBombs()
         {
-            var player = NewRunWithPlayer();
+            var player = NewRunWithPlayer(pathfinding: true);
             var gold = Spawn("Prefabs/Props/GoldChest", 3).GetComponent<TreasureBehaviour>();
             Spawn("Prefabs/Props/Key", 6);
             var opened = "";
@@ -143,7 +104,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void TheStoreSellsItsStockAtItsWorthTimesFive()
         {
-            var equip = NewRunWithPlayer().GetComponent<PlayerEquipPropsBehaviour>();
+            var equip = NewRunWithPlayer(pathfinding: true).GetComponent<PlayerEquipPropsBehaviour>();
             var store = Spawn("Prefabs/Props/Store", 2).GetComponent<StoreController>();
             EngineHost.Run(0.1f);
             var worth = store.PropsData.Worth;
@@ -159,7 +120,7 @@ namespace Brivenex.AC.Tests
         [Fact]
         public void TheStoreKeepsItsPropFromAPlayerWhoCannotPay()
         {
-            NewRunWithPlayer();
+            NewRunWithPlayer(pathfinding: true);
             var store = Spawn("Prefabs/Props/Store", 2).GetComponent<StoreController>();
             Walk("Horizontal", 1, 0.3f);
 
