@@ -234,5 +234,23 @@ namespace Brivenex.AC.Tests
             Assert.Equal(new Vector3(0.3f, 1.2f, 1), shield.size);
             Assert.Equal(9, Health(armored));
         }
+
+        [Fact]
+        public void ASkillCallsUpOnItsTickUntilItIsRemoved()
+        {
+            // nothing in the game calls AddSkill: the test calls it as the absent skill loader would
+            NewRunWithPlayer();
+            var skills = Spawn("Prefabs/Enemy/Enemy", 4).AddComponent<EnemySkillBehaviour>();
+            EngineHost.Step();
+            var data = new Data.Enemy.EnemySkillData { Id = "call", SkillType = (int)EnemySkillType.Call, Condition = (int)EnemySkillTriggerType.Tick, Tick = 1, PrefabPath = "Prefabs/Enemy/Minion" };
+            skills.AddSkill(data);
+            EngineHost.Run(1.1f);
+            Assert.Equal(2, All("Minion").Length);
+            Assert.Equal(4, All("Minion")[0].transform.position.x, 3);
+
+            skills.RemoveSkill(data);
+            EngineHost.Run(2);
+            Assert.Equal(2, All("Minion").Length);
+        }
     }
 }
