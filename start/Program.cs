@@ -42,7 +42,7 @@ public static class Program
                 SceneManager.Instance.LoadFirstLevel();
                 break;
             case "continue":
-                if (!File.Exists(Path.Combine(Application.dataPath, "AutoSerialize.json")))
+                if (!File.Exists(AutoSerializeManager.Filepath))
                 {
                     Console.WriteLine("continue: no saved run");
                     break;

@@ -34,7 +34,7 @@ namespace Brivenex.AC.Manager
             get { return _instance; }
         }
 
-        private static string Filepath
+        public static string Filepath
         {
             get { return Application.dataPath + "/AutoSerialize.json"; }
         }
