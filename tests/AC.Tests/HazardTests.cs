@@ -30,7 +30,7 @@ namespace Brivenex.AC.Tests
             Host.Reset();
             var dummy = Spawn("Prefabs/Hazards/Dummy", 2);
             var barrel = Spawn("Prefabs/Hazards/Barrel", -2);
-            var bomb = Spawn("Prefabs/Hazards/Bomb");
+            var bomb = QuickBomb();
             EngineHost.Run(0.5f);
             Assert.Equal("Alive", Track(bomb, 0));
             EngineHost.Run(0.7f);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Brivenex.AC.Behaviour.GameProps;
 using Brivenex.AC.Controller;
 using Brivenex.AC.Data;
 using Brivenex.AC.Helper;
@@ -39,6 +40,16 @@ namespace Brivenex.AC.Tests
         public static GameObject Spawn(string path, float x = 0, float y = 0)
         {
             return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(path), new Vector3(x, y, 0), Quaternion.identity);
+        }
+
+        // A bomb that goes off sooner and wider than the prefab's: 1 s, then 0.5 s, over 3 units.
+        public static GameObject QuickBomb()
+        {
+            var bomb = Spawn("Prefabs/Hazards/Bomb").GetComponent<BombPropsBehaviour>();
+            bomb.CountDown = 1;
+            bomb.DelayGenerateTime = 0.5f;
+            bomb.ExplosionRange = 3;
+            return bomb.gameObject;
         }
 
         public static GameObject Find(string name)

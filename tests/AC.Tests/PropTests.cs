@@ -87,7 +87,7 @@ namespace Brivenex.AC.Tests
             var player = NewRunWithPlayer();
             var equip = player.GetComponent<PlayerEquipPropsBehaviour>();
             Spawn("Prefabs/Props/Any/Bomb");
-            var dummy = Spawn("Prefabs/Hazards/Dummy", 2);
+            var dummy = Spawn("Prefabs/Hazards/Dummy", 1);
             EngineHost.Run(0.2f);
             Assert.Equal(1, equip.Bomb);
 
@@ -95,7 +95,9 @@ namespace Brivenex.AC.Tests
             Press("Bomb");
             Assert.Equal(0, equip.Bomb);
             Assert.NotNull(Find("Bomb(Clone)"));
-            EngineHost.Run(2);
+            EngineHost.Run(5.4f);
+            Assert.NotNull(Find("Bomb(Clone)"));
+            EngineHost.Run(0.2f);
             Assert.Null(Find("Bomb(Clone)"));
             Assert.True(dummy.GetComponent<DamageBehaviour>().CurrentHealth < 20);
         }

@@ -1,3 +1,4 @@
+using Assets.Scripts.Other.Scene;
 using System.Linq;
 using Brivenex.AC.Behaviour.GameProps;
 using Brivenex.AC.Behaviour.Player;
@@ -151,7 +152,8 @@ namespace Brivenex.AC.Tests
             Spawn("Prefabs/Props/Drops/FinalKeyTarget", -1.5f);
             Spawn("Prefabs/Props/Drops/CoinsTarget", 0, 1.5f);
             var barrel = Spawn("Prefabs/Props/Drops/KeyBarrel", 0, -1.5f);
-            Spawn("Prefabs/Hazards/Bomb");
+            barrel.GetComponent<RandomBasicDropBehaviour>().BasicPropProbability = 100;
+            QuickBomb();
             EngineHost.Step();
             var sprite = barrel.GetComponentInChildren<SpriteRenderer>();
             Assert.Equal(5, sprite.sortingOrder);
@@ -172,7 +174,7 @@ namespace Brivenex.AC.Tests
         {
             Host.Reset();
             Spawn("Prefabs/Enemy/Asmodeus", 1);
-            Spawn("Prefabs/Hazards/Bomb");
+            QuickBomb();
             var printed = Printed(() => EngineHost.Run(1.7f));
 
             Assert.Contains("MessageBox: 1092 unlocked", printed);
