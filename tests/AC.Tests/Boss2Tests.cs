@@ -70,6 +70,20 @@ namespace Brivenex.AC.Tests
         }
 
         [Fact]
+        public void DeathsRealBodyChangesPlaceAtEverySwap()
+        {
+            NewRunWithPlayer(0, -6);
+            var real = Spawn("Prefabs/Boss/Death").transform.Find("Real_Body");
+            EngineHost.Run(0.2f);
+            for (var swap = 0; swap < 12; swap++)
+            {
+                var before = real.position.x;
+                EngineHost.Run(8.5f);
+                Assert.NotEqual(before, real.position.x);
+            }
+        }
+
+        [Fact]
         public void TheCuratorCallsUpWithYellowEyesDashesThriceWithRedOnesAndAlternatesNearDeath()
         {
             NewRunWithPlayer(0, -5);

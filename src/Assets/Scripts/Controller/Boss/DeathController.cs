@@ -133,6 +133,7 @@ namespace Assets.Scripts.Controller.Boss
 					newRandNumber.Add (rand);
 				} else {
 					Getcombination ();
+					return;
 				}
 			} else {
 				newRandNumber.Clear();
