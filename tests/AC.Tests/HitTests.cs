@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Brivenex.AC.Controller;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
@@ -59,7 +60,7 @@ namespace Brivenex.AC.Tests
             var hurt = false;
             foreach (var damage in all)
             {
-                damage.OnInjuried += (o, e) => hurt = true;
+                damage.OnInjuried += (o, e) => hurt |= e.Data.DamageMaker is PlayerController;
             }
             var parts = all.Where(p => p.GetComponent<Collider>()).ToArray();
             for (var t = 0f; t < 12 && !hurt; t += EngineHost.FrameTime)
