@@ -50,9 +50,9 @@ namespace Brivenex.AC.Tests
         public void ThePlayersShotsHurtIt(string path)
         {
             var player = NewRunWithPlayer(0, 0, true);
-            if (path == "Prefabs/Boss/Leviathan")
+            for (var i = 0; path == "Prefabs/Boss/Leviathan" && i < 5; i++)
             {
-                Enumerable.Range(0, 5).Select(i => Spawn("Prefabs/Boss/Leviathan/Point" + i)).ToArray();
+                Spawn("Prefabs/Boss/Leviathan/Point" + i);
             }
             var foe = Spawn(path, 4);
             EngineHost.Step();
