@@ -145,18 +145,20 @@ namespace Brivenex.AC.Tests
             Take("Legacy");
             Take("NengLeMask");
             Take("BaGua");
+            RandomHelper.SetSeed(0);
             Press("UseActive");
 
-            Assert.DoesNotContain(equip.PassiveItemsBag.propList, p => p.Name == "1000");
-            if (masks.CurrentMask != null)
+            var passives = equip.PassiveItemsBag.propList;
+            if (passives.Count == 1 && masks.CurrentMask != null)
             {
+                Assert.Equal(2, passives[0].Type);
                 Assert.Equal(3, masks.CurrentMask.Type);
-                Assert.Single(equip.PassiveItemsBag.propList);
             }
             else
             {
-                Assert.True(equip.PassiveItemsBag.propList.Count + (equip.CurrentActiveProps.Name == "1264" ? 0 : 1) <= 1);
+                Assert.True(passives.Count + (masks.CurrentMask != null ? 1 : 0) + (equip.CurrentActiveProps.Name == "1264" ? 0 : 1) <= 1);
             }
+            Assert.Equal(6f, player.GetComponent<DamageBehaviour>().MaxHealth);
         }
 
         [Fact]
