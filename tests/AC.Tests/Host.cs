@@ -76,6 +76,19 @@ namespace Brivenex.AC.Tests
             return Spawn("Prefabs/Player", x, y);
         }
 
+        // The run saved in data continued: its level, the camera, the player and the scene's start.
+        public static GameObject ContinueWithPlayer(string data)
+        {
+            EngineHost.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"), data);
+            SceneManager.Instance.InitialFromAutoSerialize();
+            EngineHost.Run(0.1f);
+            Spawn("Prefabs/MainCamera");
+            var player = Spawn("Prefabs/Player");
+            Spawn("Prefabs/SceneInitial");
+            EngineHost.Run(0.5f);
+            return player;
+        }
+
         public static void Press(string button)
         {
             EngineHost.SetButton(button, true);

@@ -206,13 +206,7 @@ namespace Brivenex.AC.Tests
             Spawn("Prefabs/SceneInitial");
             EngineHost.Run(0.5f);
 
-            EngineHost.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"), data);
-            SceneManager.Instance.InitialFromAutoSerialize();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/MainCamera");
-            player = Spawn("Prefabs/Player").GetComponent<PlayerController>();
-            Spawn("Prefabs/SceneInitial");
-            EngineHost.Run(0.5f);
+            player = ContinueWithPlayer(data).GetComponent<PlayerController>();
 
             Assert.Equal(RangeShotType.PlayerRandomSprial, player.CurWeapon);
             Assert.Same(Combat(player).WeaponList[2], Combat(player).RangeShotService);

@@ -95,13 +95,7 @@ namespace Brivenex.AC.Tests
             Spawn("Prefabs/SceneInitial");
             EngineHost.Run(0.5f);
 
-            EngineHost.Reset(Path.Combine(AppContext.BaseDirectory, "Resources"), data);
-            SceneManager.Instance.InitialFromAutoSerialize();
-            EngineHost.Run(0.1f);
-            Spawn("Prefabs/MainCamera");
-            var player = Spawn("Prefabs/Player");
-            Spawn("Prefabs/SceneInitial");
-            EngineHost.Run(0.5f);
+            var player = ContinueWithPlayer(data);
 
             Assert.Equal(7, player.GetComponent<PlayerEquipPropsBehaviour>().Money);
         }
