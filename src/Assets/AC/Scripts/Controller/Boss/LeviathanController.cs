@@ -227,7 +227,10 @@ namespace Brivenex.AC.Controller.Boss
         {
             yield return StartCoroutine(UtilHelper.WaitForSeconds(_particleSystem.duration));
 
-            _curLight.SetActive(false);
+            if (_curLight != null)
+            {
+                _curLight.SetActive(false);
+            }
 
             _particleSystem.Stop();
 
