@@ -23,6 +23,8 @@ namespace Brivenex.AC.Controller.Props {
     public class StoreController : PropertyReceiver {
 
         private GameObject _propsInstance;
+        private Renderer _propsRender;
+        private Transform _propsRenderParent;
         public class PropNameProperty : PropertyData
         {
             public object JsonHelp { get; private set; }
@@ -136,6 +138,8 @@ namespace Brivenex.AC.Controller.Props {
             _propsInstance = GameFactory.CreateGameProps(gameObject.transform.position, _gamePropsData);
 
             Renderer render = _propsInstance.GetComponentInChildren<Renderer>();
+            _propsRender = render;
+            _propsRenderParent = render.transform.parent;
             render.transform.SetParent(transform);
 
             BoxCollider collider = _propsInstance.GetComponent<BoxCollider>();
@@ -165,6 +169,7 @@ namespace Brivenex.AC.Controller.Props {
             GameInfo.Instance.AddConsumeMoney(_price);
             _propsInstance.SetActive(true);
             _propsInstance.GetComponent<BoxCollider>().enabled = true;
+            _propsRender.transform.SetParent(_propsRenderParent);
             Destroy(gameObject);
         }
         public override PropertySet GetPropertySet()
