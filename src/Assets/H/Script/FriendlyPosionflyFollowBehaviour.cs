@@ -80,26 +80,34 @@ public class FriendlyPosionflyFollowBehaviour : MonoBehaviour
             {
                 if (dir.x > 0)
                 {
-                    tEntry = _skeleton.state.SetAnimation(0, "Right_Idle", true);
+                    tEntry = SetAnimIfChanged("Right_Idle");
                 }
                 else if (dir.x < 0)
                 {
-                    tEntry = _skeleton.state.SetAnimation(0, "Left_Idle", true);
+                    tEntry = SetAnimIfChanged("Left_Idle");
                 }
             }
             else
             {
                 if (dir.y > 0)
                 {
-                    tEntry = _skeleton.state.SetAnimation(0, "Up_Idle", true);
+                    tEntry = SetAnimIfChanged("Up_Idle");
                 }
                 else if (dir.y < 0)
                 {
-                    tEntry = _skeleton.state.SetAnimation(0, "Down_Idle", true);
+                    tEntry = SetAnimIfChanged("Down_Idle");
                 }
             }
 
         }
 
+    }
+
+    private TrackEntry SetAnimIfChanged(string animName)
+    {
+        var cur = _skeleton.state.GetCurrent(0);
+        if (cur != null && cur.Animation != null && cur.Animation.Name == animName)
+            return cur;
+        return _skeleton.state.SetAnimation(0, animName, true);
     }
 }
