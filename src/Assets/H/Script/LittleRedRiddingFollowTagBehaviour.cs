@@ -24,6 +24,16 @@ public class LittleRedRiddingFollowTagBehaviour : MonoBehaviour
     SkeletonAnimation _skeleton;
 
     public bool _enable=true;
+
+    private TrackEntry SetLoopAnimation(string animName)
+    {
+        var current = _skeleton.state.GetCurrent(0);
+        if (current != null && current.Animation != null && current.Animation.Name == animName)
+        {
+            return current;
+        }
+        return _skeleton.state.SetAnimation(0, animName, true);
+    }
     void Awake()
     {
         if (followTag == null)
@@ -69,22 +79,22 @@ public class LittleRedRiddingFollowTagBehaviour : MonoBehaviour
                 {
                     if (dir.x>0)
                     {
-                        tEntry = _skeleton.state.SetAnimation(0, "Right_Idle", true);
+                        tEntry = SetLoopAnimation("Right_Idle");
                     }
                     else if(dir.x<0)
                     {
-                        tEntry= _skeleton.state.SetAnimation(0, "Left_Idle", true);
+                        tEntry= SetLoopAnimation("Left_Idle");
                     }
                 }
                 else
                 {
                     if (dir.y>0)
                     {
-                        tEntry= _skeleton.state.SetAnimation(0, "Up_Idle", true);
+                        tEntry= SetLoopAnimation("Up_Idle");
                     }
                     else if(dir.y<0)
                     {
-                        tEntry= _skeleton.state.SetAnimation(0, "Down_Idle", true);
+                        tEntry= SetLoopAnimation("Down_Idle");
                     }
                 }
             }
