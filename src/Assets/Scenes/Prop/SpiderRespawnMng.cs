@@ -48,7 +48,7 @@ namespace Brivenex.AC.Prop
 			Vector3 pos = Vector3.zero;
 			if(_respawnList !=null && _respawnList.Count >0)
 			{
-				int randomNum = UnityEngine.Random.Range(0,3);
+				int randomNum = UnityEngine.Random.Range(0,_respawnList.Count);
 				if(_respawnList.Count > randomNum)
 				{
 					 pos = _respawnList[randomNum]+new Vector3(UnityEngine.Random.Range(-2f,2f),UnityEngine.Random.Range(-2f,2f),0);
