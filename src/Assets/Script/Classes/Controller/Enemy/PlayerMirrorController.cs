@@ -32,11 +32,11 @@ namespace Assets.Scripts.Controller.Enemy
 					Debug.Log("speed"+ _selfMoveconfig.Data.MoveSpeed);
 				}
 				if(_rangeConfig.Data.Attack != _seftRangeConfig.Data.Attack||_rangeConfig.Data.BulletNum != _seftRangeConfig.Data.BulletNum ||
-				   _rangeConfig.Data.BulletPrefab != _seftRangeConfig.Data.BulletPrefab||_rangeConfig.Data.BulletReleaseTime != _seftRangeConfig.Data.BulletScale ||
+				   _rangeConfig.Data.BulletPrefab != _seftRangeConfig.Data.BulletPrefab||_rangeConfig.Data.BulletReleaseTime != _seftRangeConfig.Data.BulletReleaseTime ||
 				   _rangeConfig.Data.BulletSpeed != _seftRangeConfig.Data.BulletSpeed ){
 					_seftRangeConfig.Data.Attack = _rangeConfig.Data.Attack;
 					_seftRangeConfig.Data.BulletNum = _rangeConfig.Data.BulletNum;
-					_seftRangeConfig.Data.BulletScale = _rangeConfig.Data.BulletReleaseTime;
+					_seftRangeConfig.Data.BulletReleaseTime = _rangeConfig.Data.BulletReleaseTime;
 					_seftRangeConfig.Data.BulletSpeed = _rangeConfig.Data.BulletSpeed;
 				}
 			}
