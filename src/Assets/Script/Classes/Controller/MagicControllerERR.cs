@@ -423,6 +423,7 @@ namespace Brivenex.AC.Controller.Magic
 			propertySet.addProperty (new MagicMoveTypeProperty ("MagicMoveType", MoveType));
 			propertySet.addProperty (new DelayTimeProperty ("DelayTime", DelayTime));
 			propertySet.addProperty (new RangeProperty ("Range", Range));
+			propertySet.addProperty (new SpeedProperty ("Speed", Speed));
 			return propertySet;
 		}
 
