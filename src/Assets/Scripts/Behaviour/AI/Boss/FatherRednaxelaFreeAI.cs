@@ -109,6 +109,7 @@ namespace Assets.Scripts.Behaviour.AI.Boss
         {
             transform.position = _mHomePosition;
             _enemyDamageBehaviour.CurrentHealth = _enemyDamageBehaviour.MaxHealth;
+            _mRespawnTimer = 0;
             State = FatherRednaxela.Idle;
         }
 
@@ -193,6 +194,7 @@ namespace Assets.Scripts.Behaviour.AI.Boss
             {
                 _moveService.CanRun = true;
                 _rangeCombatService.CanRun = false;
+                _isDiscover = false;
                 State = FatherRednaxela.Homing;
             }
         }
