@@ -82,9 +82,11 @@ namespace Assets.Scripts.Behaviour.Boss.Black
                 else
                 {
                     SwordCount = SwordCount * 2;
+                    int swordCount = SwordCount;
 
-                    if (SwordCount <= LimitSwordCount)
+                    if (swordCount <= LimitSwordCount)
                     {    
+                        WheelCount++;
                         if(!_isLockTarget)
                         {
                             Vector3 targetPos = LockTarget();
@@ -92,7 +94,7 @@ namespace Assets.Scripts.Behaviour.Boss.Black
                             Destroy(ObjTarget, DestorySwordTim);
                         }
 
-                        for (int i = 0; i < SwordCount; i++)
+                        for (int i = 0; i < swordCount; i++)
                         {
                             yield return new WaitForSeconds(0.18f);
                             Vector3 randPos = GetRandomPoint();
@@ -102,7 +104,6 @@ namespace Assets.Scripts.Behaviour.Boss.Black
                             GameObject obj = Instantiate(sword, randPos, Quaternion.identity) as GameObject;
                             Destroy(obj, DestorySwordTim);
                         }
-                        WheelCount++;
 
                     }
                 }
