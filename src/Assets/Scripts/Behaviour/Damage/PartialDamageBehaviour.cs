@@ -60,9 +60,9 @@ namespace Brivenex.AC.PartialDamage
 
         private void _managePartialDamage_OnHealthChanged(object sender, HealthEventArgs e)
         {
-            if (IsAssociateParent && CurrentHealth < _managePartialDamage.CurrentHealth)
+            if (IsAssociateParent)
             {
-                CurrentHealth = _managePartialDamage.CurrentHealth;
+                CurrentHealth = _managePartialDamage.CurrentHealth * HealthPercent;
             }
         }
 
