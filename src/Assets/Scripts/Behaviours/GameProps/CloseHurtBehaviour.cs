@@ -22,6 +22,7 @@ namespace Brivenex.AC.Behaviour.GameProps
     {
         //全屏伤害，上次伤害的时间点
         private float _lastDamageTime;
+        private readonly Dictionary<Collider, float> _lastDamageTimes = new Dictionary<Collider, float>();
         private List<StatusBase> _statusDatas;
         [HideInInspector]
         [SerializeField]
@@ -62,7 +63,8 @@ namespace Brivenex.AC.Behaviour.GameProps
                 return;
             }
             //规定时间点伤害
-            if (Time.time - _lastDamageTime < TickTime)
+            float lastTime;
+            if (_lastDamageTimes.TryGetValue(other, out lastTime) && Time.time - lastTime < TickTime)
             {
                 return;
             }
@@ -81,6 +83,7 @@ namespace Brivenex.AC.Behaviour.GameProps
             }
             //记下上次伤害的时间点
             _lastDamageTime = Time.time;
+            _lastDamageTimes[other] = Time.time;
             if (_statusDatas == null || _statusDatas.Count != AttachStatus.Distinct().Count())
             {
                 _statusDatas = AttachStatus.Distinct().Select((StatusType statusEnumType) =>
