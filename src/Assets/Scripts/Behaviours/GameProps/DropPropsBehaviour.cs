@@ -24,7 +24,7 @@ namespace Brivenex.AC.Behaviour.GameProps
 
         private void OnTriggerExit(Collider other)
         {
-            if (Data == null && !other.CompareTag("Player")) return;
+            if (Data == null || !other.CompareTag("Player")) return;
             if (!_isExit)
             {
                 _ctrl.GenerateGameProp(Data, true);
