@@ -81,6 +81,9 @@ namespace Brivenex.AC.Model
         [NonSerialized]
         private bool _isBulletPathChanged;
 
+        [NonSerialized]
+        private bool _isLHFIREPathChanged;
+
         public DamageTypeBase DamageType { get; set; }
 
 
@@ -323,9 +326,9 @@ namespace Brivenex.AC.Model
         {
             get
             {
-                if (_LHFIREPrefab == null || _isBulletPathChanged)
+                if (_LHFIREPrefab == null || _isLHFIREPathChanged)
                 {
-                    _isBulletPathChanged = false;
+                    _isLHFIREPathChanged = false;
                     GameObject tempPrefab =
                         Resources.Load<GameObject>(string.Format("{0}{1}", "Prefabs/Bullet/", LHFIREPrefabPath));
                     if (tempPrefab != null)
@@ -386,7 +389,11 @@ namespace Brivenex.AC.Model
         public string LHFIREPrefabPath 
         {
             get { return _LHFIREPrefabPath; }
-            set { _LHFIREPrefabPath = value; }
+            set
+            {
+                _LHFIREPrefabPath = value;
+                _isLHFIREPathChanged = true;
+            }
         }
 
         public object Clone()
