@@ -41,7 +41,7 @@ namespace Brivenex.AC.Behaviour.Enemy
 
             OnShooted += (s, t) =>
             {
-                _enemyDamageBehaviour.CanDamage = true;
+                if (_enemyDamageBehaviour != null) _enemyDamageBehaviour.CanDamage = true;
             };
             OnGenerateShooted += (s, t) =>
             {
@@ -49,7 +49,7 @@ namespace Brivenex.AC.Behaviour.Enemy
             };
             OnShootCompleteed += (s, t) =>
             {
-                _enemyDamageBehaviour.CanDamage = false;
+                if (_enemyDamageBehaviour != null) _enemyDamageBehaviour.CanDamage = false;
             };
         }
 
