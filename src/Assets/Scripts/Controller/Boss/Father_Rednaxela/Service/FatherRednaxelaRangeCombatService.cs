@@ -81,6 +81,7 @@ namespace Brivenex.AC.Service.RangeCombat
 				ChangeNormalWeapon ();
 				break;
             case RangeShotType.RandomSprialLockOn:
+            case RangeShotType.FatherRednaxelaRandomSprial:
                 ChangeRandomSpiralWeapon();
                 break;
 			}
@@ -100,6 +101,11 @@ namespace Brivenex.AC.Service.RangeCombat
         {
             RangeShotService = weaponList[1];
             _oldShot = RangeShotService;
+            Father_RednaxelaController fr = _charBasic as Father_RednaxelaController;
+            if (fr != null)
+            {
+                fr.CurWeapon = RangeShotType.LH_FIRE;
+            }
         }
 
         public void ChangeNormalWeapon()
