@@ -1028,9 +1028,10 @@ namespace Assets.Scripts.Controller.Boss
         /// <returns>the   create the  mirror fireburst coroutine</returns>
         private IEnumerator CreatFireBurstCortoutine()
         {
-            this._lastTargetPositionOne = this._combatTargetFindingAi.TargetTransform.Position;
+            var lastTargetPosition = this._combatTargetFindingAi.TargetTransform.Position;
+            this._lastTargetPositionOne = lastTargetPosition;
             yield return this.StartCoroutine(UtilHelper.WaitForSeconds(2f));
-            var fireBurstTwo = Instantiate(this.FireBurstPrefab, new Vector3(this._lastTargetPositionOne.x, this._lastTargetPositionOne.y, -1f), Quaternion.identity);
+            var fireBurstTwo = Instantiate(this.FireBurstPrefab, new Vector3(lastTargetPosition.x, lastTargetPosition.y, -1f), Quaternion.identity);
             Destroy(fireBurstTwo, 4f);
         }
 
