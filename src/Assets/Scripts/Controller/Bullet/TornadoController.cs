@@ -30,6 +30,7 @@ namespace Brivenex.AC.Controller.Bullet
 
             if (Mathf.Abs(v) < 0.1 && Mathf.Abs(h) < 0.1)
             {
+                Destroy(gameObject);
                 return;
             }
 
