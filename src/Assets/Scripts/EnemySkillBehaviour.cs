@@ -60,12 +60,22 @@ namespace Brivenex.AC {
             var type = (EnemySkillTriggerType) data.Condition;
             switch (type) {
                 case EnemySkillTriggerType.Tick:
+                    if (_tickCoroutines.ContainsKey(data.Id)) {
+                        return;
+                    }
                     IEnumerator coroutine = TickSkillCoroutine(data);
                     _tickCoroutines.Add(data.Id, coroutine);
                     StartCoroutine(coroutine);
                     break;
                 case EnemySkillTriggerType.NearDeath:
-                    _damageBehaviour.OnNearDeaded += (o, e) => StartCoroutine(TickSkillCoroutine(data));
+                    _damageBehaviour.OnNearDeaded += (o, e) => {
+                        if (!_skillDatas.Contains(data) || _tickCoroutines.ContainsKey(data.Id)) {
+                            return;
+                        }
+                        IEnumerator nearDeathCoroutine = TickSkillCoroutine(data);
+                        _tickCoroutines[data.Id] = nearDeathCoroutine;
+                        StartCoroutine(nearDeathCoroutine);
+                    };
                     break;
               
                 default:
@@ -83,7 +93,11 @@ namespace Brivenex.AC {
                     _tickCoroutines.Remove(data.Id);
                     break;
                 case EnemySkillTriggerType.NearDeath:
-                    _damageBehaviour.OnNearDeaded += (o, e) => StopCoroutine(TickSkillCoroutine(data));
+                    IEnumerator running;
+                    if (_tickCoroutines.TryGetValue(data.Id, out running)) {
+                        StopCoroutine(running);
+                        _tickCoroutines.Remove(data.Id);
+                    }
                     break;
                 default:
                     break;
