@@ -223,6 +223,22 @@ namespace Brivenex.AC.Prop
 
         public override void Undo()
         {
+            PlayerController player = UnityEngine.Object.FindObjectOfType<PlayerController>();
+            if (player != null)
+            {
+                Service.RangeCombat.PlayerRangeCombatService serice = player.ServiceLocator.GetInstance<Interface.IRangeCombatService>() as Service.RangeCombat.PlayerRangeCombatService;
+                if (serice != null)
+                {
+                    serice.OnReadyFired -= RestoreMP;
+                }
+            }
+
+            DrainSoulBehaviour behaviour = UnityEngine.Object.FindObjectOfType<DrainSoulBehaviour>();
+            if (behaviour != null)
+            {
+                behaviour.OnSoulFull -= SoulFulled;
+            }
+
             //销毁特效
 
             if (effect != null)
