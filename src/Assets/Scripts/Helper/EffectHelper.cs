@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Brivenex.AC.Common;
 using Brivenex.AC.Behaviour;
@@ -52,6 +53,8 @@ namespace Brivenex.AC.Helper
 
         private static readonly log4net.ILog Log = Manager.LoggerManager.Instance.GetLog(typeof(EffectHelper));
 
+        private static readonly Dictionary<DamageBehaviour, bool> ClingActive = new Dictionary<DamageBehaviour, bool>();
+
         public static void DamageBonusOperation(DamageBehaviour damageBehaviour, BonusEffectData bonusEffectData,
                                                 bool isReverse, bool isIgnoreDefense)
         {
@@ -98,14 +101,20 @@ namespace Brivenex.AC.Helper
                                                                      isReverse);
                     break;
                 case (int)DamageBehaviourMask.IsInCling:
-                    var statusBehaviour = damageBehaviour.gameObject.GetComponent<StatusBehaviour>();
-                    var moveService = damageBehaviour.gameObject.GetComponent<CharBasicController>().ServiceLocator.GetInstance<IMoveService>();
-                    statusBehaviour.OnMovingChared += (s, t) =>
+                    if (!ClingActive.ContainsKey(damageBehaviour))
                     {
-                        DamageData.ApplyDamage(damageBehaviour.gameObject, null
-                        ,(moveService.Data.MoveSpeed > 6 ? 5 : moveService.Data.MoveSpeed)
-                    , new DamageTypeHurt());
-                    };
+                        var statusBehaviour = damageBehaviour.gameObject.GetComponent<StatusBehaviour>();
+                        var moveService = damageBehaviour.gameObject.GetComponent<CharBasicController>().ServiceLocator.GetInstance<IMoveService>();
+                        statusBehaviour.OnMovingChared += (s, t) =>
+                        {
+                            if (!ClingActive[damageBehaviour])
+                                return;
+                            DamageData.ApplyDamage(damageBehaviour.gameObject, null
+                            ,(moveService.Data.MoveSpeed > 6 ? 5 : moveService.Data.MoveSpeed)
+                        , new DamageTypeHurt());
+                        };
+                    }
+                    ClingActive[damageBehaviour] = !isReverse;
                     break;
                 case (int)DamageBehaviourMask.CurrentLifeUp:
                     ISupportMuiltLiftup muiltLifeUp = damageBehaviour as ISupportMuiltLiftup;
