@@ -154,7 +154,7 @@ namespace Brivenex.AC.Manager
                 }
             }
             sceneData.SceneName = bossName;
-            if (IsAddedBossList.Contains(bossName))
+            if (IsAddedBossList.Contains(bossName) && unLockBossList.Any(data => !IsAddedBossList.Contains(data.Name)))
             {
                 return GetBossLevel(group);
             }
