@@ -320,6 +320,10 @@ namespace Brivenex.AC.Manager
         public GamePropBase GetSpecificTypeProps(GamePropsType type)
         {
             var props = _propUnlockedList.FindAll(a => a.Type == (int)type);
+            if (props.Count == 0)
+            {
+                return null;
+            }
             var prop = props[RandomHelper.Next(0, props.Count)];
             prop.Generated = true;
             if (!prop.Repeat && prop.Worth > 0)

@@ -52,7 +52,11 @@ namespace Brivenex.AC.Controller.Props
         /// <param name="type"></param>
         public void InitialSpecificTypeGameProps(GamePropsType type)
         {
-            GameFactory.CreateGameProps(gameObject.transform.position, GamePropsManager.Instance.GetSpecificTypeProps(type));
+            GamePropBase prop = GamePropsManager.Instance.GetSpecificTypeProps(type);
+            if (prop != null)
+            {
+                GameFactory.CreateGameProps(gameObject.transform.position, prop);
+            }
             Destroy(gameObject);
         }
         /// <summary>

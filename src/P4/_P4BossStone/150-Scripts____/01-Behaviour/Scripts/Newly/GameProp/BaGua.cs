@@ -123,6 +123,7 @@ namespace Brivenex.AC.Prop
                     for (int i = 0; i < propNum; i++)
                     {
                         GamePropBase prop = GamePropsManager.Instance.GetSpecificTypeProps(GamePropsType.Passive);
+                        if (prop == null) continue;
                         playerProp.PassiveItemsBag.propList.Add(prop);
                         prop.Do();
                     }
