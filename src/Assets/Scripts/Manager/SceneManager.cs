@@ -266,7 +266,7 @@ namespace Brivenex.AC.Manager
                     this.OnSceneGroupLoaded(this, System.EventArgs.Empty);
                 }
                 RaiseOnPreviewSceneLoad();
-                _saveData.Clear();
+                _sceneSerializeManager._saveData.Clear();
                 _currentSceneManager.LoadFirstLevel();
 
                 this.RaiseOnSceneLoaded();
