@@ -22,15 +22,18 @@ namespace Brivenex.AC.Manager
         private readonly List<BonusEffectData> _probalityBonusEffectDatas;
         private readonly List<BonusEffectData> _probabilityUsedData;
 
+        private Coroutine _probabilityCoroutine;
+
         private EffectManager()
         {
             _targetBehaviour = new Dictionary<int, MonoBehaviour>(new ValueTypeEquipComparer<int>());
             _probalityBonusEffectDatas = new List<BonusEffectData>();
             _probabilityUsedData = new List<BonusEffectData>();
-            SingletonMonoBehaviour<BrivenexCoroutine>.Instance.StartCoroutine(ProbabilityCoroutine());
+            _probabilityCoroutine = SingletonMonoBehaviour<BrivenexCoroutine>.Instance.StartCoroutine(ProbabilityCoroutine());
 
             // 监听场景重置
             SceneManager.Instance.OnSceneReseted += delegate {
+                Release();
                 _targetBehaviour.Clear();
                 _probabilityUsedData.Clear();
                 _probalityBonusEffectDatas.Clear();
@@ -39,6 +42,15 @@ namespace Brivenex.AC.Manager
         }
 
         private static readonly Dictionary<string, EffectManager> effectManagers = new Dictionary<string, EffectManager>();
+
+        private void Release()
+        {
+            if (_probabilityCoroutine != null)
+            {
+                SingletonMonoBehaviour<BrivenexCoroutine>.Instance.StopCoroutine(_probabilityCoroutine);
+                _probabilityCoroutine = null;
+            }
+        }
 
         /// <summary>
         /// 获取加成管理器的实例
@@ -60,6 +72,7 @@ namespace Brivenex.AC.Manager
                 Register(obj, m);
                 effectManagers.Add(uId, m);
                 basicc.OnDestroyed += delegate {
+                                          m.Release();
                                           effectManagers.Remove(uId);
                                       };
             }
