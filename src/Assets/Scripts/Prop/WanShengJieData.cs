@@ -55,6 +55,7 @@ namespace Brivenex.AC.Prop
                 _rangeattack.Data.Attack -= 6f;
             }
             WerewolfData.Instance.Undo();
+            WerewolfData.Instance.propList.Remove("WanShengJie");
         }
         public override void serDo()
         {
