@@ -33,7 +33,7 @@ namespace Brivenex.AC.Behaviour.GameProps
 
 			public override void LoadData()
 			{
-				CloseHurtBehaviour comp = rece as CloseHurtBehaviour;
+				YuPipaCloseHurtBehaviour comp = rece as YuPipaCloseHurtBehaviour;
 				if (comp)
 				{
 					if (bSerialize)
