@@ -44,6 +44,8 @@ namespace Brivenex.AC.Behaviour.Player
 
 	    private bool _isActiveProps;
 
+	    private GamePropsData _usedActiveProps;
+
 	    private IRangeCombatService _rangeCombatService;
 
 	    private EffectManager _effectManager;
@@ -463,19 +465,19 @@ namespace Brivenex.AC.Behaviour.Player
 
 				GamePropsData oldData = CurrentActiveProps as GamePropsData;
 
-                if (oldData == null)
+                if (oldData == null && !_isActiveProps)
                 {
                     yield return null;
                     continue;
                 }
 
 			    //info 已经激活道具
-				if (_isActiveProps&&CurrentActiveProps!=null)
+				if (_isActiveProps)
 				{
-					if (oldData != null)
+					if (_usedActiveProps != null)
 					{
 						//减属性
-						UnUsedProps(oldData);
+						UnUsedProps(_usedActiveProps);
 					}
 					//不管减属性更换还是减属性消失道具都视为没使用
 					_isActiveProps = false;
@@ -506,6 +508,7 @@ namespace Brivenex.AC.Behaviour.Player
 					if (oldData != null && _drainSoulBehaviour.UsedSoul(oldData.ActivePropsEffectData.NeedSoul))
 					{
 						_isActiveProps = true;
+						_usedActiveProps = oldData;
 
 						if (OnActiveGamePropsUsed != null)
 						{
