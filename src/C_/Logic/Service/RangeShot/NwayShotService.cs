@@ -84,7 +84,6 @@ namespace Brivenex.AC.Service.RangeShot
 						{
 							ShotBullet(bullet, Data.BulletSpeed, angle + ang + 270, Data.AccelerationSpeed, Data.AccelerationTurn);
 						}
-						ShotBullet(bullet, Data.BulletSpeed, angle + ang, Data.AccelerationSpeed, Data.AccelerationTurn);
 					}
 				}
 
