@@ -97,6 +97,12 @@ namespace Brivenex.AC.Prop
         [SerializeField]
         private int _ranValue = 50;
 
+        [System.NonSerialized]
+        private Coroutine _probabilityCoroutine;
+
+        [System.NonSerialized]
+        private PlayerController _coroutineOwner;
+
         public override bool Do()
         {
             var bol = base.Do();
@@ -107,7 +113,8 @@ namespace Brivenex.AC.Prop
 
                 if (player != null)
                 {
-                    player.StartCoroutine(ProbabilityCoroutine());
+                    _coroutineOwner = player;
+                    _probabilityCoroutine = player.StartCoroutine(ProbabilityCoroutine());
                 }
 
                 GameInfo.Instance.bGetBrain = true;
@@ -119,6 +126,12 @@ namespace Brivenex.AC.Prop
 
         public override void Undo()
         {
+            if (_coroutineOwner != null && _probabilityCoroutine != null)
+            {
+                _coroutineOwner.StopCoroutine(_probabilityCoroutine);
+            }
+            _probabilityCoroutine = null;
+            _coroutineOwner = null;
 
             var player = Object.FindObjectOfType<PlayerController>();
             if (player != null)
