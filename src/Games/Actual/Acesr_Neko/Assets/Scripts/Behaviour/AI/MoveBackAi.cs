@@ -103,8 +103,11 @@ namespace Brivenex.AC.Behaviour.AI
 
         protected virtual IEnumerator MoveVertical(Vector3 target)
         {
-            FakeShadow.gameObject.SetActive(true);
-            FakeShadow.gameObject.transform.position = target + new Vector3(0, -0.2F, 0);
+            if (FakeShadow != null)
+            {
+                FakeShadow.gameObject.SetActive(true);
+                FakeShadow.gameObject.transform.position = target + new Vector3(0, -0.2F, 0);
+            }
             PathFindingAi.GoToPosition(new Vector3(target.x,target.y,Tr.position.z));
             yield break;
         }
@@ -147,7 +150,10 @@ namespace Brivenex.AC.Behaviour.AI
             IsBusy = false;
             PathFindingAi.OnTargetArrived -= OnGoBackCompleted;
             _moveService.ResetAccel();
-            FakeShadow.gameObject.SetActive(false);
+            if (FakeShadow != null)
+            {
+                FakeShadow.gameObject.SetActive(false);
+            }
             if (OnMoveCompleted != null)
             {
                 OnMoveCompleted(this, System.EventArgs.Empty);
