@@ -143,7 +143,7 @@ namespace Brivenex.AC.Helper
                 }
 
                 if (range.Data.ExtraData == null)
-                    ShotHelper.GetShotExtraData(range.Data.ShotType);
+                    range.Data.ExtraData = ShotHelper.GetShotExtraData(range.Data.ShotType);
             }
             else if (configData is MoveConfig)
             {
