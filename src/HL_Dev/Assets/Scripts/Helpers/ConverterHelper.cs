@@ -22,9 +22,9 @@ namespace Brivenex.AC.Helper
                         case "System.String":
                             return bool.Parse((string) value);
                         case "System.Int64":
-                            return bool.Parse(((long) value).ToString());
+                            return (long) value != 0;
                         case "System.Int32":
-                            return bool.Parse(((int) value).ToString());
+                            return (int) value != 0;
                         default:
                             return false;
                     }
@@ -185,6 +185,8 @@ namespace Brivenex.AC.Helper
                             return 0;
                         case "System.Single":
                             return (float) value;
+                        case "System.Double":
+                            return (float) (double) value;
                         case "System.DateTime":
                             return 0;
                         default:
