@@ -110,7 +110,6 @@ namespace Brivenex.AC.Service.RangeShot
                            
                             ShotBullet(bullet, bulletSpeed, angle + 270, Data.AccelerationSpeed, Data.AccelerationTurn);
                         }
-                        ShotBullet(bullet, bulletSpeed, angle, Data.AccelerationSpeed, Data.AccelerationTurn);
                         dirIndex++;
                     }
                 }
