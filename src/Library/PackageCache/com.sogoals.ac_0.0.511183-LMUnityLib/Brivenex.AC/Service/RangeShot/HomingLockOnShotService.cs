@@ -51,6 +51,10 @@ namespace Brivenex.AC.Service.RangeShot
                 {
                     yield return CharBasic.StartCoroutine(UbhUtil.WaitForSeconds(ExtraData.BetweenDelay));
                 }
+                if (_combatTargetFindingAi.TargetTransform == null)
+                {
+                    break;
+                }
                 var bullet = GetBullet(bulletPos, TransformService.Rotation);
                 if (bullet == null)
                 {
