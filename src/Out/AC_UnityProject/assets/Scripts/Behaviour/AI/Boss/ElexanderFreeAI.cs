@@ -116,6 +116,7 @@ namespace Assets.Scripts.Behaviour.AI.Boss
         {
             transform.position = _mHomePosition;
             _enemyDamageBehaviour.CurrentHealth = _enemyDamageBehaviour.MaxHealth;
+            _mRespawnTimer = 0;
             State = ElexanderState.Idle;
         }
         /// <summary>
@@ -305,6 +306,7 @@ namespace Assets.Scripts.Behaviour.AI.Boss
             }
             else
             {
+                _isDiscover = false;
                 State = ElexanderState.Idle;
             }
         }
