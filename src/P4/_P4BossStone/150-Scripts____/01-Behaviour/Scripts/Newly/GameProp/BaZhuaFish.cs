@@ -128,6 +128,12 @@ namespace Brivenex.AC.Prop
             {
                 player.StopCoroutine(_probabilityCoroutine);
                 _probabilityCoroutine = null;
+                if (bUndo)
+                {
+                    PlayerRangeCombatService combat = player.ServiceLocator.GetInstance<Interface.IRangeCombatService>() as PlayerRangeCombatService;
+                    combat.Data.BulletNum -= 7;
+                    bUndo = false;
+                }
             }
         }
 
