@@ -124,11 +124,11 @@ namespace Brivenex.AC.Controller.Animation.Enemy
                 case AnimationDirectionType.None:
                     break;
                 case AnimationDirectionType.Horizontal:
-                    if (MoveService.LastMoveDir.x > 0)
+                    if (MoveService != null && MoveService.LastMoveDir.x > 0)
                     {
                         anim = string.Format("{0}_{1}", DirectionType.Right, anim);
                     }
-                    else if (MoveService.LastMoveDir.x < 0)
+                    else if (MoveService != null && MoveService.LastMoveDir.x < 0)
                     {
                         anim = string.Format("{0}_{1}", DirectionType.Left, anim);
                     }
