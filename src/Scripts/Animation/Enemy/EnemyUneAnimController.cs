@@ -60,7 +60,7 @@ namespace Brivenex.AC.Controller.Animation.Enemy
         }
         protected override void OnPreviewDestroy(object sender, Brivenex.AC.EventArgs.DestroyCharEventArgs e)
         {
-            if (!_enemyUneBehaviour.IsInsecondStage)
+            if (_enemyUneBehaviour == null || !_enemyUneBehaviour.IsInsecondStage)
             {
                 SetAnimationName(DeathAnimationName + 1, false, animLevel: 7);
             }
