@@ -23,7 +23,7 @@ namespace ABrivenex.AC.Manager
         {
             if (IsCanPlaySound && !string.IsNullOrEmpty(SoundName))
             {
-                PlaySound(CurrentCilp.name, Isloop);
+                PlaySound(SoundName, Isloop);
             }
         }
 
