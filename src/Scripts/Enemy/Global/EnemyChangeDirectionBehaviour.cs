@@ -117,7 +117,8 @@ namespace Brivenex.AC
                 if (_target == null)
                 {
                     TargetDir = Vector3.zero;
-                    yield break;
+                    yield return null;
+                    continue;
                 }
 
                 var dir = transform.position - _target.transform.position;
