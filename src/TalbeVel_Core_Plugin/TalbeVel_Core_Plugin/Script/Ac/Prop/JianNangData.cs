@@ -11,6 +11,9 @@ namespace Brivenex.AC.Prop
         [SerializeField]
         int _ranValue = 25;
 
+        [System.NonSerialized]
+        Coroutine _probabilityCoroutine;
+
         public override bool Do()
         {
             bool isSuccessful = base.Do();
@@ -19,7 +22,7 @@ namespace Brivenex.AC.Prop
                 PlayerController player = GameObject.FindObjectOfType<PlayerController>();
                 if (player != null)
                 {
-		            player.StartCoroutine(ProbabilityCoroutine());
+		            _probabilityCoroutine = player.StartCoroutine(ProbabilityCoroutine());
                 }
             }
             return isSuccessful;
@@ -30,8 +33,13 @@ namespace Brivenex.AC.Prop
 			PlayerController player = GameObject.FindObjectOfType<PlayerController>();
 			if (player != null)
 			{
+				if (_probabilityCoroutine != null)
+				{
+					player.StopCoroutine(_probabilityCoroutine);
+					_probabilityCoroutine = null;
+				}
 				var rangeService = player.ServiceLocator.GetInstance<Brivenex.AC.Interface.IRangeCombatService>() as PlayerRangeCombatService;
-				rangeService.Data.FourDirectionAim = false;
+				rangeService.Data.BulletScale = 1;
 			}
         }
 
