@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Brivenex.AC.Common;
 using Brivenex.AC.Controller;
 using Brivenex.AC.Data;
@@ -15,6 +16,10 @@ namespace Brivenex.AC.Prop
     {
         [SerializeField]
         private int Probability = 20;
+        [System.NonSerialized]
+        private Interface.IDamage _damage;
+        [System.NonSerialized]
+        private List<System.EventHandler<DamageEventArgs>> _onInjuried;
         public override bool Do()
         {
             bool isDo = base.Do();
@@ -25,13 +30,21 @@ namespace Brivenex.AC.Prop
                 {
                     return false;
                 }
-                ctl.ServiceLocator.GetInstance<Interface.IDamage>().OnInjuried += (object o, DamageEventArgs e) =>
+                var damage = ctl.ServiceLocator.GetInstance<Interface.IDamage>();
+                if (_damage != damage)
+                {
+                    _damage = damage;
+                    _onInjuried = new List<System.EventHandler<DamageEventArgs>>();
+                }
+                System.EventHandler<DamageEventArgs> onInjuried = (object o, DamageEventArgs e) =>
                 {
                     if (Probability > UnityEngine.Random.Range(1, 100))
                     {
                         GameFactory.CreateSoul(ctl.transform.position + new Vector3(0, -1, 0), SoulType.HP, 10);
                     }
                 };
+                damage.OnInjuried += onInjuried;
+                _onInjuried.Add(onInjuried);
             }
 
             return isDo;
@@ -39,6 +52,11 @@ namespace Brivenex.AC.Prop
 
         public override void Undo()
         {
+            if (_damage != null)
+            {
+                _onInjuried.ForEach(onInjuried => _damage.OnInjuried -= onInjuried);
+                _damage = null;
+            }
         }
         public override void serDo()
         {
