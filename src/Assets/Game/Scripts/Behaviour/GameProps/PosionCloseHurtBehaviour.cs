@@ -38,6 +38,7 @@ namespace Brivenex.AC.Behaviour.GameProps
         public bool CanCloseDamage = true;
 
         private float _lastDamageTime;
+        private readonly Dictionary<Collider, float> _lastDamageTimes = new Dictionary<Collider, float>();
 
         //缓存状态数据
         private List<StatusBase> _statusDatas;
@@ -77,13 +78,15 @@ namespace Brivenex.AC.Behaviour.GameProps
                 }
 
             }
-            if (Time.time - _lastDamageTime < TickTime) return;
+            float lastTime;
+            if (_lastDamageTimes.TryGetValue(other, out lastTime) && Time.time - lastTime < TickTime) return;
             if(CompareTag("Player")){
 				if(!other.tag.Equals("Enemy") && !other.tag.Equals("Boss")) return;
 			}else if(!other.tag.Equals("Player")) return;
           
             
                 _lastDamageTime = Time.time;
+                _lastDamageTimes[other] = Time.time;
                 if (_statusDatas == null || _statusDatas.Count != AttachStatus.Distinct().Count())
                     _statusDatas = AttachStatus.Distinct().Select(statusEnumType => StatusHelper.GetStatusData(statusEnumType)).ToList();
                 if (Attack > 0)

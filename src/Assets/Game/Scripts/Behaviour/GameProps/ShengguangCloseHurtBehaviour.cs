@@ -37,6 +37,7 @@ namespace Brivenex.AC.Behaviour.GameProps
         public bool CanCloseDamage = true;
 
         private float _lastDamageTime;
+        private readonly Dictionary<Collider, float> _lastDamageTimes = new Dictionary<Collider, float>();
 
         //缓存状态数据
         private List<StatusBase> _statusDatas;
@@ -64,7 +65,8 @@ namespace Brivenex.AC.Behaviour.GameProps
         protected virtual void OnTriggerStay(Collider other)
         {
             if (!CanCloseDamage) return;
-            if (Time.time - _lastDamageTime < TickTime) return;
+            float lastTime;
+            if (_lastDamageTimes.TryGetValue(other, out lastTime) && Time.time - lastTime < TickTime) return;
             if (CompareTag("Player"))
             {
                 if (!other.tag.Equals("Enemy") && !other.tag.Equals("Boss")) return;
@@ -74,6 +76,7 @@ namespace Brivenex.AC.Behaviour.GameProps
 
 
             _lastDamageTime = Time.time;
+            _lastDamageTimes[other] = Time.time;
             if (_statusDatas == null || _statusDatas.Count != AttachStatus.Distinct().Count())
                 _statusDatas = AttachStatus.Distinct().Select(statusEnumType => StatusHelper.GetStatusData(statusEnumType)).ToList();
             if (Attack > 0)

@@ -14,6 +14,7 @@ namespace Brivenex.AC.Behaviour.GameProps
 	[RequireComponent(typeof(BoxCollider))]
 	public class YuPipaCloseHurtBehaviour : CharBasicBehaviour {
 		private float _lastDamageTime;
+		private readonly Dictionary<Collider, float> _lastDamageTimes = new Dictionary<Collider, float>();
 
 		[HideInInspector][SerializeField]private float _attack=2;
 
@@ -67,7 +68,8 @@ namespace Brivenex.AC.Behaviour.GameProps
 		{
 			if (!CanCloseDamage) return;
 
-			if (Time.time - _lastDamageTime < TickTime) return;
+			float lastTime;
+			if (_lastDamageTimes.TryGetValue(other, out lastTime) && Time.time - lastTime < TickTime) return;
 			if (CompareTag("Player"))
 			{
 				if (!other.tag.Equals("Enemy") && !other.tag.Equals("Boss"))
@@ -81,6 +83,7 @@ namespace Brivenex.AC.Behaviour.GameProps
 
 
 			_lastDamageTime = Time.time;
+			_lastDamageTimes[other] = Time.time;
 
 			if (_statusDatas == null 
 				|| _statusDatas.Count !=
