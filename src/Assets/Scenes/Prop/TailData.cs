@@ -67,6 +67,7 @@ namespace Brivenex.AC.Prop
 			}
 
 			WerewolfData.Instance.Undo();
+			WerewolfData.Instance.propList.Remove("Tail");
         }
 
 		public override void serDo ()

@@ -49,6 +49,7 @@ namespace Brivenex.AC.Prop
             var rangeComService = player.ServiceLocator.GetInstance<IRangeCombatService>() as PlayerRangeCombatService;
             if (rangeComService != null) rangeComService.SetBulletPenetrate(false);
             WerewolfData.Instance.Undo();
+            WerewolfData.Instance.propList.Remove("ZhuaTao");
         }
 
         public override void serDo()
