@@ -45,7 +45,7 @@ namespace Assets.Scripts.Controller.Animation.Enemy
         protected override void OnPreviewDestroy(object sender, Brivenex.AC.EventArgs.DestroyCharEventArgs e)
         {
             base.OnPreviewDestroy(sender, e);
-            if (_enemyZekeBehaviour._curWarnAnimPrefab)
+            if (_enemyZekeBehaviour && _enemyZekeBehaviour._curWarnAnimPrefab)
                 Destroy(_enemyZekeBehaviour._curWarnAnimPrefab);
 
         }
