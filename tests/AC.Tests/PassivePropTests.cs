@@ -243,28 +243,40 @@ namespace Brivenex.AC.Tests
         }
 
         [Fact]
-        public void BeingHurtSometimesDropsAnHpSoulAnMpSoulOrABomb()
+        public void BeingHurtSometimesDropsAnHpSoulAnMpSoulOrABombUntilTheirPropsAreGone()
         {
             var player = NewRunWithPlayer();
             var damage = player.GetComponent<PlayerDamageBehaviour>();
-            Pick("Virgin", "WhiteSheep", "Lion");
-            var drops = new System.Collections.Generic.HashSet<string>();
-            for (var i = 0; i < 25; i++)
+            System.Collections.Generic.HashSet<string> Drops()
             {
-                var before = Object.FindObjectsOfType<GameObject>().ToList();
-                DamageData.ApplyDamage(player.gameObject, null, 3, new DamageTypeHurt());
-                foreach (var soul in Object.FindObjectsOfType<SoulController>().Where(s => !before.Contains(s.gameObject)))
+                var drops = new System.Collections.Generic.HashSet<string>();
+                for (var i = 0; i < 25; i++)
                 {
-                    drops.Add(soul.Type + " " + soul.SoulValue);
+                    var before = Object.FindObjectsOfType<GameObject>().ToList();
+                    DamageData.ApplyDamage(player.gameObject, null, 3, new DamageTypeHurt());
+                    foreach (var soul in Object.FindObjectsOfType<SoulController>().Where(s => !before.Contains(s.gameObject)))
+                    {
+                        drops.Add(soul.Type + " " + soul.SoulValue);
+                    }
+                    foreach (var prop in Object.FindObjectsOfType<GameProp>().Where(p => !before.Contains(p.gameObject)))
+                    {
+                        drops.Add(prop.GetData().Name);
+                    }
+                    damage.CurrentHealth = damage.MaxHealth;
+                    EngineHost.Run(1.1f);
                 }
-                foreach (var prop in Object.FindObjectsOfType<GameProp>().Where(p => !before.Contains(p.gameObject)))
-                {
-                    drops.Add(prop.GetData().Name);
-                }
-                damage.CurrentHealth = damage.MaxHealth;
-                EngineHost.Run(1.1f);
+                return drops;
             }
-            Assert.Equal(new[] { "HP 10", "MP 5", "炸弹" }, drops.OrderBy(d => d));
+            Pick("Virgin", "WhiteSheep", "Lion");
+            Assert.Equal(new[] { "HP 10", "MP 5", "炸弹" }, Drops().OrderBy(d => d));
+
+            Pick("BaGua");
+            player.GetComponent<DrainSoulBehaviour>().CurrentSoul = 20;
+            Press("UseActive");
+            Assert.True(player.gameObject.activeSelf);
+            var held = player.GetComponent<PlayerEquipPropsBehaviour>().PassiveItemsBag.propList;
+            var kept = new[] { held.OfType<VirginData>().Any() ? "HP 10" : null, held.OfType<WhiteSheepData>().Any() ? "MP 5" : null, held.OfType<LionData>().Any() ? "炸弹" : null };
+            Assert.Subset(new System.Collections.Generic.HashSet<string>(kept), Drops());
         }
     }
 }
