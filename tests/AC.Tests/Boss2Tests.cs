@@ -112,6 +112,17 @@ namespace Brivenex.AC.Tests
         }
 
         [Fact]
+        public void FatherRednaxelaWandersAgainOnceHomeAfterThePlayerRunsAway()
+        {
+            NewRunWithPlayer(0, 2);
+            Spawn("Prefabs/AstarPath");
+            var boss = Spawn("Prefabs/Boss/Father_Rednaxela", 0, 3);
+            var home = HomeOnceThePlayerRunsAway(boss, "FatherRednaxelaFreeAI");
+            EngineHost.Run(4);
+            Assert.True(Vector3.Distance(home, boss.transform.position) > 1);
+        }
+
+        [Fact]
         public void FatherRednaxelaWandersFiresItsSpiralAtThePlayerAndItsDeathLeadsToFatherBabel()
         {
             NewRunWithPlayer(9, 3);

@@ -162,6 +162,16 @@ namespace Brivenex.AC.Tests
         }
 
         [Fact]
+        public void ElexanderWandersAgainOnceHomeAfterThePlayerRunsAway()
+        {
+            NewRunWithPlayer(0, 3, pathfinding: true);
+            var boss = Spawn("Prefabs/Boss/Elexander", 0, 4);
+            var home = HomeOnceThePlayerRunsAway(boss, "ElexanderFreeAI");
+            EngineHost.Run(4);
+            Assert.True(Vector3.Distance(home, boss.transform.position) > 1);
+        }
+
+        [Fact]
         public void ZekesPawFallsOnThePlayerEveryFiveSecondsAndRisesAgain()
         {
             NewRunWithPlayer(3, -2, pathfinding: true);

@@ -104,6 +104,19 @@ namespace Brivenex.AC.Tests
             EngineHost.SetAxis(axis, 0);
         }
 
+        // The player, who stands by a boss, runs away; where the boss stands once its AI is back in Idle.
+        public static Vector3 HomeOnceThePlayerRunsAway(GameObject boss, string aiName)
+        {
+            var ai = boss.GetComponents<MonoBehaviour>().Single(c => c.GetType().Name == aiName);
+            EngineHost.Run(1);
+            Walk("Vertical", -1, 4);
+            for (var i = 0; i < 1800 && ai.GetType().GetField("State").GetValue(ai).ToString() != "Idle"; i++)
+            {
+                EngineHost.Step();
+            }
+            return boss.transform.position;
+        }
+
         public static float Health(GameObject go)
         {
             return go.GetComponent<DamageBehaviour>().CurrentHealth;
