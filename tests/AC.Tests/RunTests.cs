@@ -101,6 +101,32 @@ namespace Brivenex.AC.Tests
         }
 
         [Fact]
+        public void AContinuedRunLeavesTheSavedLevelsOfItsGroupBehindInTheNext()
+        {
+            var data = NewRun();
+            EngineHost.Run(0.1f);
+            Spawn("Prefabs/MainCamera");
+            Spawn("Prefabs/Player");
+            Spawn("Prefabs/SceneInitial");
+            EngineHost.Run(0.5f);
+            SceneManager.Instance.LoadNextLevel();
+            EngineHost.Run(0.1f);
+            Spawn("Prefabs/SceneInitial");
+            EngineHost.Run(0.5f);
+
+            ContinueWithPlayer(data);
+            Assert.Contains(SceneManager.Instance.GetAutoSerializeSceneData(), d => d.SceneName == "0_First");
+            SceneManager.Instance.LoadLevel("Hall");
+            EngineHost.Run(0.1f);
+            Spawn("Prefabs/Hall");
+            EngineHost.Run(0.1f);
+            Walk("Vertical", 1, 1);
+
+            Assert.Equal(2, SceneManager.Instance.PlayedGroup.Count);
+            Assert.Empty(SceneManager.Instance.GetAutoSerializeSceneData());
+        }
+
+        [Fact]
         public void ThePlayerKeepsTheCameraAndCountsItsTime()
         {
             NewRun();
