@@ -174,6 +174,21 @@ namespace Brivenex.AC.Tests
         }
 
         [Fact]
+        public void TheProphetsFireBurstsLandWhereThePlayerStoodTwoSecondsBefore()
+        {
+            NewRunWithPlayer(-5, 0);
+            var body = Spawn("Prefabs/Boss/Prophet").transform.Find("Real_Body").gameObject;
+            EngineHost.Run(8);
+            Hurt(body, 15);
+            EngineHost.Run(2.5f);
+            var before = UnityEngine.Object.FindObjectsOfType<GameObject>().ToList();
+            Walk("Horizontal", 1, 1);
+            var bursts = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "FireMagicLate(Clone)" && !before.Contains(g)).ToArray();
+            Assert.NotEmpty(bursts);
+            Assert.All(bursts, b => Assert.Equal(new Vector3(-5, 0, -1), b.transform.position));
+        }
+
+        [Fact]
         public void TheProphetChangesStageAsItsHealthFallsAndItsDeathUnlocksRed()
         {
             var player = NewRunWithPlayer(-5, 0);
