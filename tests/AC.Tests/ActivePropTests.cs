@@ -288,6 +288,12 @@ namespace Brivenex.AC.Tests
             Assert.InRange(range.Attack, 1f, 2f);
             EngineHost.Run(1);
             Assert.Equal(1f, range.Attack);
+
+            Press("UseActive");
+            EngineHost.Run(0.5f);
+            Take("TigerMachine");
+            EngineHost.Run(1);
+            Assert.Equal(1f, range.Attack);
         }
 
         [Fact]
