@@ -153,9 +153,11 @@ namespace Brivenex.AC.Tests
             Assert.Equal(RangeShotType.PlayerRandomSprial, player.CurWeapon);
             Assert.Equal(13, pellets);
 
+            var second = Spawn("Prefabs/Target", 2, 0);
             combat.ChangeWeapon(RangeShotType.LH_FIRE);
             Fire("Right-Horizontal", 1, 1);
             Assert.Equal(6, Health(target));
+            Assert.Equal(6, Health(second));
             combat.ChangeBackWeapon();
             Assert.Same(combat.WeaponList[2], combat.RangeShotService);
             EngineHost.Run(2);
