@@ -1,4 +1,4 @@
-// The host's part: what the Unity player and the absent start menu would do. Runs a play script (DESIGN.md, "Start").
+// The host's part: what the Unity player and the absent start menu would do. Runs a play script.
 using System;
 using System.Globalization;
 using System.IO;
