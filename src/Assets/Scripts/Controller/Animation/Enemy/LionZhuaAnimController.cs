@@ -12,20 +12,20 @@ namespace Assets.Scripts.Controller.Animation.Enemy
     {
         protected const string DownAnimationName = "Down";
         protected const string UpAnimationName = "Up";
-        private LionZhuaBehaviour _enemyZekeBehaviour;
+        private LionZhuaBehaviour _lionZhuaBehaviour;
         protected override void Start()
         {
             base.Start();
-            _enemyZekeBehaviour = GetComponentInParent<LionZhuaBehaviour>();
-            if (_enemyZekeBehaviour)
+            _lionZhuaBehaviour = GetComponentInParent<LionZhuaBehaviour>();
+            if (_lionZhuaBehaviour)
             {
-                _enemyZekeBehaviour.OnPawAttacked += (s, t) =>
+                _lionZhuaBehaviour.OnPawAttacked += (s, t) =>
                 {
                     var track = SetAnimationName(IdleAnimationName, false, 1);
                     if (track != null)
                         track.Complete += Track_Complete;
                 };
-                _enemyZekeBehaviour.OnReturnDownked += (s, t) =>
+                _lionZhuaBehaviour.OnReturnDownked += (s, t) =>
                 {
                     SetAnimationName(DownAnimationName, false, 1);
                 };
@@ -45,14 +45,14 @@ namespace Assets.Scripts.Controller.Animation.Enemy
         protected override void OnPreviewDestroy(object sender, Brivenex.AC.EventArgs.DestroyCharEventArgs e)
         {
             base.OnPreviewDestroy(sender, e);
-            if (_enemyZekeBehaviour && _enemyZekeBehaviour._curWarnAnimPrefab)
-                Destroy(_enemyZekeBehaviour._curWarnAnimPrefab);
+            if (_lionZhuaBehaviour && _lionZhuaBehaviour._curWarnAnimPrefab)
+                Destroy(_lionZhuaBehaviour._curWarnAnimPrefab);
 
         }
 
         private void UpTrack_Complete(Spine.AnimationState state, int trackIndex, int loopCount)
         {
-            _enemyZekeBehaviour.OnPawMoveBackedEvent();
+            _lionZhuaBehaviour.OnPawMoveBackedEvent();
 
         }
 
