@@ -100,9 +100,6 @@ namespace Brivenex.AC.Prop
         [System.NonSerialized]
         private Coroutine _probabilityCoroutine;
 
-        [System.NonSerialized]
-        private PlayerController _coroutineOwner;
-
         public override bool Do()
         {
             var bol = base.Do();
@@ -113,7 +110,6 @@ namespace Brivenex.AC.Prop
 
                 if (player != null)
                 {
-                    _coroutineOwner = player;
                     _probabilityCoroutine = player.StartCoroutine(ProbabilityCoroutine());
                 }
 
@@ -126,16 +122,14 @@ namespace Brivenex.AC.Prop
 
         public override void Undo()
         {
-            if (_coroutineOwner != null && _probabilityCoroutine != null)
-            {
-                _coroutineOwner.StopCoroutine(_probabilityCoroutine);
-            }
-            _probabilityCoroutine = null;
-            _coroutineOwner = null;
-
             var player = Object.FindObjectOfType<PlayerController>();
             if (player != null)
             {
+                if (_probabilityCoroutine != null)
+                {
+                    player.StopCoroutine(_probabilityCoroutine);
+                    _probabilityCoroutine = null;
+                }
                 var combat = player.ServiceLocator.GetInstance<IRangeCombatService>() as PlayerRangeCombatService;
                 combat.Data.FourDirectionAim = false;
             }
