@@ -178,8 +178,16 @@ namespace Brivenex.AC.Tests
             Take("GamePropFalao");
             Press("UseMask");
             Assert.NotSame(gun, range.RangeShotService);
+            Walk("Right-Horizontal", 1, 0.05f);
             EngineHost.Run(3);
             Assert.Same(gun, range.RangeShotService);
+
+            EngineHost.Run(3);
+            Press("UseMask");
+            Walk("Right-Vertical", 1, 0.05f);
+            Assert.Single(Object.FindObjectsOfType<LHFIREController>());
+            EngineHost.Run(3.5f);
+            Assert.Empty(Object.FindObjectsOfType<LHFIREController>());
         }
 
         [Fact]

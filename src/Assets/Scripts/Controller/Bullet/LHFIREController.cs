@@ -18,6 +18,8 @@ namespace Brivenex.AC.Controller.Bullet
         private PlayerController _charBasicController;
         private Behaviour.GameProps.CloseHurtBehaviour _closeHurtBehaviour;
         private Collider _collider;
+        private Interface.IRangeAimService _aim;
+        private System.EventHandler _onAimInputed;
 
         private IEnumerator AutoReleaseBulletGameObjectCoroutine(GameObject goBullet)
         {
@@ -43,10 +45,11 @@ namespace Brivenex.AC.Controller.Bullet
             // 不能马上就销毁，要么导致延续性伤害会消失的
             yield return StartCoroutine(Helper.UtilHelper.WaitForSeconds(DelayDestroyTime));
 
+            _aim.OnAimInputed -= _onAimInputed;
             Common.SingletonMonoBehaviour<Common.BulletObjectPool>.Instance.ReleaseGameObject(goBullet);
         }
 
-        void Start()
+        void OnEnable()
         {
             StartCoroutine(AutoReleaseBulletGameObjectCoroutine(gameObject));
 
@@ -87,12 +90,12 @@ namespace Brivenex.AC.Controller.Bullet
             _particleSystem.Stop();
 
             _charBasicController = FindObjectOfType<PlayerController>();
-            var aim = _charBasicController.ServiceLocator.GetInstance<Interface.IRangeAimService>();
+            _aim = _charBasicController.ServiceLocator.GetInstance<Interface.IRangeAimService>();
             var charBasicController = _charBasicController.ServiceLocator.GetInstance<Interface.IRangeCombatService>();
             var playAnim = _charBasicController.GetComponentInChildren<Controller.Animation.PlayerSpineAnimController>();
 
             var oriAim = playAnim.CombatDir;
-            aim.OnAimInputed += delegate(object s, System.EventArgs t)
+            _onAimInputed = delegate(object s, System.EventArgs t)
             {
                 playAnim.IsInterrupt = false;
                 if (playAnim.CombatDir != oriAim && _particleSystem)
@@ -101,6 +104,7 @@ namespace Brivenex.AC.Controller.Bullet
                     playAnim.IsInterrupt = true;
                 }
             };
+            _aim.OnAimInputed += _onAimInputed;
 
             _particleSystem.transform.parent = _charBasicController.transform;
             _particleSystem.transform.localPosition = new Vector3(0f, 0f, 0f);
