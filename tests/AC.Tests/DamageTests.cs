@@ -146,6 +146,15 @@ namespace Brivenex.AC.Tests
             EngineHost.Run(6.5f);
             Assert.Equal(20f, player.GetComponent<PlayerDamageBehaviour>().CurrentHealth);
             Assert.Equal(10f, move.MoveSpeed, 3);
+
+            player.GetComponent<PlayerDamageBehaviour>().CurrentHealth = 10;
+            Spawn("Prefabs/Enemy/StatusEnemy");
+            EngineHost.Run(0.1f);
+            Object.Destroy(Find("StatusEnemy(Clone)"));
+            EngineHost.Run(2.5f);
+            Assert.False(player);
+            Assert.Equal(1, KillCount("PlayerPosionDead"));
+            Assert.Equal(0, KillCount("PlayerExposeDead"));
         }
 
         [Fact]

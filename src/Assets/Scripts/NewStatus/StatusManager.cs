@@ -1,4 +1,5 @@
 using Brivenex.AC.Behaviour;
+using Brivenex.AC.Common;
 using Brivenex.AC.Controller;
 using UnityEngine;
 
@@ -54,6 +55,11 @@ namespace Brivenex.AC.NewStatus
         public void RemoveStatus(StatusBase data)
         {
             _statusStruct.statusDatas.Remove(data);
+        }
+
+        public bool HasStatus(StatusType statusType)
+        {
+            return _statusStruct.statusDatas.Exists(s => s.StatusType == statusType);
         }
     }
 }

@@ -56,7 +56,7 @@ namespace Brivenex.AC
 			{
 				GameInfo.Instance.AddPlayerExposeDeadCount( );
 			}
-			else if( e.Firer._DamageTypeBase.Type == DamageType.Explode )
+			else if( e.Firer._DamageTypeBase.Type == DamageType.IgnoreDefense && GetComponent<NewStatus.StatusManager>( ).HasStatus( StatusType.Poison ) )
 			{
 				GameInfo.Instance.AddPlayerPosionDeadCount( );
 			}
