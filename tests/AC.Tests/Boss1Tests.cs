@@ -189,6 +189,27 @@ namespace Brivenex.AC.Tests
         }
 
         [Fact]
+        public void KillingLuciferDuringTheEndResultGivesThePlayerHisButtonsBack()
+        {
+            var player = NewRunWithPlayer(0, -6, pathfinding: true);
+            var hp = player.GetComponent<PlayerDamageBehaviour>();
+            hp.MaxHealth = 100;
+            hp.CurrentHealth = 100;
+            player.GetComponent<Behaviour.DrainSoulBehaviour>().CurrentSoul = 20;
+            var boss = Spawn("Prefabs/Boss/Lucifer", 0, 5);
+            EngineHost.Run(1);
+            Hurt(boss, 16);
+            Assert.True(RunUntil(() => InputHelper.InPutCancel, 9));
+            Hurt(boss, 1000);
+            EngineHost.Run(2.5f);
+            Assert.False(boss);
+            Spawn("Prefabs/Props/Any/Shanhaijing", 0, -6);
+            EngineHost.Run(0.2f);
+            Press("UseActive");
+            Assert.NotNull(Find("Shanhaijing(Clone)"));
+        }
+
+        [Fact]
         public void AWanderingBubbleShieldsThePlayerFromHarmAndFromTheEndResultWhileInside()
         {
             var player = NewRunWithPlayer(0, -6, pathfinding: true);

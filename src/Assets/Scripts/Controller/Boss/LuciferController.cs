@@ -238,6 +238,12 @@ namespace Assets.Scripts.Controller.Boss
             StopCoroutine(_createTheEndResultDamageCortoutine);
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            InputHelper.InPutCancel = false;
+        }
+
         //触发事件
         private void OnCreateTheEndResultedEvent()
         {
