@@ -113,7 +113,7 @@ namespace  Assets.Scripts.Behaviour.Damage
 
         public override string GetFullName()
         {
-            return "Assets.Scripts.Behaviour.Damage.FractureDamageBehaviour";
+            return "Assets.Scripts.Behaviour.Damage.BatsDamageBehaviour";
         }
     }
 }

@@ -103,7 +103,7 @@ namespace Brivenex.AC.Behaviour.GameProps
         }
         public override string GetFullName()
         {
-            return "Brivenex.AC.Behaviour.GameProps.CloseHurtBehaviour";
+            return "Brivenex.AC.Behaviour.GameProps.PosionCloseHurtBehaviour";
         }
 
 
@@ -117,7 +117,7 @@ namespace Brivenex.AC.Behaviour.GameProps
 
             public override void LoadData()
             {
-                CloseHurtBehaviour obj = rece as CloseHurtBehaviour;
+                PosionCloseHurtBehaviour obj = rece as PosionCloseHurtBehaviour;
                 if (obj)
                 {
                     if (bSerialize)

@@ -93,7 +93,7 @@ namespace Brivenex.AC.Behaviour.GameProps
         }
         public override string GetFullName()
         {
-            return "Brivenex.AC.Behaviour.GameProps.CloseHurtBehaviour";
+            return "Brivenex.AC.Behaviour.GameProps.ShengguangCloseHurtBehaviour";
         }
 
 
@@ -107,7 +107,7 @@ namespace Brivenex.AC.Behaviour.GameProps
 
             public override void LoadData()
             {
-                CloseHurtBehaviour obj = rece as CloseHurtBehaviour;
+                ShengguangCloseHurtBehaviour obj = rece as ShengguangCloseHurtBehaviour;
                 if (obj)
                 {
                     if (bSerialize)

@@ -87,7 +87,7 @@ namespace Brivenex.AC.Behaviour.GameProps
 
         public override string GetFullName()
         {
-            return "Brivenex.AC.Behaviour.GameProps.CloseHurtBehaviour";
+            return "Brivenex.AC.Behaviour.GameProps.ClipCloseHurtBehaviour";
         }
 
         public class AttackProperty : PropertyData
@@ -100,7 +100,7 @@ namespace Brivenex.AC.Behaviour.GameProps
 
             public override void LoadData()
             {
-                CloseHurtBehaviour cb = rece as CloseHurtBehaviour;
+                ClipCloseHurtBehaviour cb = rece as ClipCloseHurtBehaviour;
                 if (cb)
                 {
                     if (bSerialize)
